@@ -1,0 +1,106 @@
+/*
+ * Turns CSV text into typed lists by rewriting it as JSON that Unity's JsonUtility can read. The
+ * constructor splits the text into a header row and data rows. ToJason builds
+ * {"datas":[{...},...]}, and Parse<T> deserializes that into JsonArray<T>.
+ */
+using SimpleJson;
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
+namespace GameBasic.IO
+{
+    public class CvsData
+    {
+        public string[] columnName;
+        public string[][] rows;
+
+        public CvsData(string data)
+        {
+            string[] lines = data.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+            columnName = lines[0].Split(',');
+            int dataCount = lines[lines.Length - 1] == string.Empty ? lines.Length - 2 : lines.Length - 1;
+            rows = new string[dataCount][];
+            for (int i = 0; i < dataCount; i++)
+            {
+                // Cells are split on every comma, with no quote handling, so a cell cannot contain
+                // a comma.
+                rows[i] = lines[i + 1].Split(',');
+            }
+        }
+
+        public T Parse<T>(int row)
+        {
+            return JsonUtility.FromJson<T>(ToJason(row));
+        }
+
+        public JsonArray<T> Parse<T>()
+        {
+            return JsonUtility.FromJson<JsonArray<T>>(ToJason());
+        }
+
+        public string ToJason(int row)
+        {
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+
+            return sb.ToString();
+        }
+
+        public string ToJason()
+        {
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            // JsonUtility cannot read a top-level array, so the rows are wrapped in an object
+            // whose key matches the datas field.
+            sb.Append("{\"").Append(JsonArray<int>.ARRAY_NAME).Append("\":").Append("[");
+            for (int i = 0; i < rows.Length; i++)
+            {
+                if (i > 0) sb.Append(",");
+                ParseRow(sb, i);
+            }
+            sb.Append("]}");
+            return sb.ToString();
+        }
+
+        private void ParseRow(System.Text.StringBuilder sb, int row)
+        {
+            sb.Append("{");
+            for (int i = 0; i < rows[row].Length; i++)
+            {
+                string value = rows[row][i];
+                if (i > 0) sb.Append(",");
+                // The header name at the same index becomes the key, so a row must have no more
+                // cells than there are header columns.
+                sb.Append("\"").Append(columnName[i]).Append("\":");
+                float x = 0;
+                // A cell that parses as an invariant-culture float is written bare, so "3" becomes
+                // 3 and "1.5" becomes 1.5; any other cell is quoted verbatim.
+                if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out x))
+                {
+                    sb.Append(x.ToString(CultureInfo.InvariantCulture));
+                }
+                else
+                {
+                    sb.Append("\"").Append(value).Append("\"");
+                }
+            }
+            sb.Append("}");
+        }
+
+        public int Count()
+        {
+            return 0;
+        }
+    }
+
+    [Serializable]
+    public class JsonArray<T>
+    {
+        /// <summary>
+        /// This must equal the name of the datas field, because ToJason uses it as the wrapper key.
+        /// </summary>
+        public const string ARRAY_NAME = "datas";
+
+        public List<T> datas;
+    }
+}
