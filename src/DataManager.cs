@@ -42,11 +42,11 @@ public class DataManager : MonoBehaviour
         // entries.
         Config._languageDic = new Dictionary<string, LanguageJsonData>();
         LanguageJsonData languageJsonData;
-        languageJsonData = new LanguageJsonData();
         if (jsonArray != null)
         {
             for (int i = 0; i < jsonArray.Count; i++)
             {
+                languageJsonData = new LanguageJsonData();
                 JsonObject jsonObject = jsonArray[i] as JsonObject;
                 languageJsonData.ID = jsonObject.GetString("ID");
                 languageJsonData.languageDic = new Dictionary<string, string>();

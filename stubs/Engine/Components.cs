@@ -1,0 +1,121 @@
+/*
+ * Stand-in for the Unity engine (not Unity's code): the components the game reads and plays.
+ * Nothing is drawn or heard: Camera maps screen pixels to the world (orthographic, centred on
+ * itself); SpriteRenderer, Texture2D and Material hold their values; Animator, Animation,
+ * ParticleSystem and AudioSource record what was played.
+ */
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        public Vector3 origin { get; set; }
+        public Vector3 direction { get; set; }
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+    }
+
+    public class Camera : Behaviour
+    {
+        /// <summary>The enabled camera tagged MainCamera.</summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (var go in GameObject.SceneObjects())
+                    if (go.tag == "MainCamera" && go.activeInHierarchy)
+                        foreach (var c in go.GetComponents<Camera>()) if (c.enabled) return c;
+                return null;
+            }
+        }
+        public bool orthographic { get; set; } = true;
+        public float orthographicSize { get; set; } = 5f;
+
+        float UnitsPerPixel { get { return orthographicSize * 2f / Screen.height; } }
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            return new Vector3(c.x + (p.x - Screen.width / 2f) * UnitsPerPixel, c.y + (p.y - Screen.height / 2f) * UnitsPerPixel, c.z + p.z);
+        }
+        public Vector3 WorldToScreenPoint(Vector3 w)
+        {
+            Vector3 c = transform.position;
+            return new Vector3((w.x - c.x) / UnitsPerPixel + Screen.width / 2f, (w.y - c.y) / UnitsPerPixel + Screen.height / 2f, w.z - c.z);
+        }
+        public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
+        public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0f)), Vector3.forward); }
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D() { }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+        public void SetTexture(string name, Texture value) { textures[name] = value; }
+        public Texture GetTexture(string name) { return textures.TryGetValue(name, out var t) ? t : null; }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled { get; set; } = true;
+        public int sortingOrder { get; set; }
+        public Material material { get; set; } = new Material();
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+    }
+
+    /// <summary>Records the animations asked for; Play with a name or trigger sets what runs.</summary>
+    public class Animator : Behaviour
+    {
+        public float speed { get; set; } = 1f;
+        public string Playing { get; private set; }
+        public void Play(string stateName) { Play(stateName, -1); }
+        public void Play(string stateName, int layer) { Playing = stateName; }
+        public void SetTrigger(string name) { Playing = name; }
+    }
+
+    public class Animation : Behaviour
+    {
+        public bool isPlaying { get; private set; }
+        public string Playing { get; private set; }
+        public bool Play() { isPlaying = true; return true; }
+        public bool Play(string animation) { Playing = animation; isPlaying = true; return true; }
+        public void Stop() { isPlaying = false; }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public int Plays { get; private set; }
+        public void Play() { isPlaying = true; Plays++; }
+        public void Pause() { isPlaying = false; }
+        public void Stop() { isPlaying = false; }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool isPlaying { get; private set; }
+        /// <summary>The clips played, in order.</summary>
+        public readonly List<string> Played = new List<string>();
+        public void Play() { isPlaying = true; if (clip != null) Played.Add(clip.name); }
+        public void Stop() { isPlaying = false; }
+        public void PlayOneShot(AudioClip c, float volumeScale = 1f) { if (c != null) Played.Add(c.name); }
+    }
+
+    public class TextMesh : Component
+    {
+        public string text { get; set; } = string.Empty;
+    }
+}

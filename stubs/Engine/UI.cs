@@ -1,0 +1,203 @@
+/*
+ * Stand-in for Unity's UI package (UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems;
+ * not Unity's code). The widgets hold their values and nothing is drawn. A click reaches a button
+ * through the pointer handlers, as the event system sends them: onClick runs when the button is
+ * active and interactable. A toggle fires onValueChanged when isOn changes, and a ToggleGroup
+ * turns the other toggles off.
+ */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public abstract class UnityEventBase { }
+
+    public class UnityEvent : UnityEventBase
+    {
+        readonly List<UnityAction> calls = new List<UnityAction>();
+        public void AddListener(UnityAction call) { calls.Add(call); }
+        public void RemoveAllListeners() { calls.Clear(); }
+        public void Invoke() { foreach (var c in calls.ToArray()) c(); }
+    }
+
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) { calls.Add(call); }
+        public void RemoveAllListeners() { calls.Clear(); }
+        public void Invoke(T0 arg0) { foreach (var c in calls.ToArray()) c(arg0); }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class BaseEventData { }
+    public class PointerEventData : BaseEventData
+    {
+        public Vector2 position { get; set; }
+        public GameObject pointerPress { get; set; }
+    }
+    public interface IEventSystemHandler { }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+
+    public class EventSystem : MonoBehaviour
+    {
+        public static EventSystem current { get; private set; }
+        void Awake() { current = this; }
+        void OnEnable() { current = this; }
+
+        /// <summary>The object the pointer went down on last, until the frame ends.</summary>
+        internal static GameObject Pressed;
+
+        /// <summary>True while a pointer presses a UI object this frame: the player's clicks on
+        /// UI paths; taps on the screen reach the world.</summary>
+        public bool IsPointerOverGameObject(int pointerId) { return Pressed != null; }
+        public bool IsPointerOverGameObject() { return Pressed != null; }
+
+        /// <summary>Presses and releases the pointer on an object, as a click of the player
+        /// does: down, up, then click, each to the handlers on that object.</summary>
+        public static void Click(GameObject target)
+        {
+            var data = new PointerEventData { pointerPress = target };
+            Pressed = target;
+            foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+            foreach (var h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+            foreach (var h in target.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
+            foreach (var h in target.GetComponents<IPointerExitHandler>()) h.OnPointerExit(data);
+            Pressed = null;
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    using UnityEngine.Events;
+
+    public interface ICanvasRaycastFilter { bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera); }
+
+    public abstract class Graphic : MonoBehaviour
+    {
+        public Color color { get; set; } = Color.white;
+        public bool raycastTarget { get; set; } = true;
+        public Material material { get; set; }
+        public RectTransform rectTransform { get { return (RectTransform)transform; } }
+    }
+
+    public class Image : Graphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public Sprite sprite { get; set; }
+        public Type type { get; set; }
+        public float fillAmount { get; set; } = 1f;
+        public void SetNativeSize()
+        {
+            if (sprite != null) rectTransform.sizeDelta = sprite.rect.size;
+        }
+    }
+
+    public class Text : Graphic
+    {
+        public string text { get; set; } = string.Empty;
+        public int fontSize { get; set; } = 14;
+        public TextAnchor alignment { get; set; }
+    }
+
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+    [Serializable]
+    public struct SpriteState
+    {
+        public Sprite highlightedSprite { get; set; }
+        public Sprite pressedSprite { get; set; }
+        public Sprite disabledSprite { get; set; }
+    }
+
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable { get; set; } = true;
+        public SpriteState spriteState { get; set; }
+        public Graphic targetGraphic { get; set; }
+        public Image image { get { return targetGraphic as Image ?? GetComponent<Image>(); } }
+        internal bool Usable { get { return interactable && isActiveAndEnabled; } }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public void OnPointerClick(PointerEventData eventData) { if (Usable) onClick.Invoke(); }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+        bool on;
+        ToggleGroup groupValue;
+        public ToggleGroup group
+        {
+            get { return groupValue; }
+            set { groupValue?.toggles.Remove(this); groupValue = value; value?.toggles.Add(this); if (on) value?.TurnOthersOff(this); }
+        }
+        public bool isOn
+        {
+            get { return on; }
+            set
+            {
+                if (on == value) return;
+                if (!value && groupValue != null && !groupValue.allowSwitchOff && groupValue.toggles.All(t => t == this || !t.on)) return;
+                on = value;
+                if (value) groupValue?.TurnOthersOff(this);
+                onValueChanged.Invoke(value);
+            }
+        }
+        public void OnPointerClick(PointerEventData eventData) { if (Usable) isOn = !isOn; }
+    }
+
+    public class ToggleGroup : MonoBehaviour
+    {
+        internal readonly List<Toggle> toggles = new List<Toggle>();
+        public bool allowSwitchOff { get; set; }
+        internal void TurnOthersOff(Toggle keep)
+        {
+            foreach (var t in toggles.ToArray()) if (t != keep && t.isOn) { t.group = null; t.isOn = false; t.group = this; }
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        public class SliderEvent : UnityEvent<float> { }
+        float current;
+        public float minValue { get; set; }
+        public float maxValue { get; set; } = 1f;
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public float value
+        {
+            get { return current; }
+            set { float v = Mathf.Clamp(value, minValue, maxValue); if (v == current) return; current = v; onValueChanged.Invoke(v); }
+        }
+    }
+
+    public class ScrollRect : MonoBehaviour
+    {
+        public class ScrollRectEvent : UnityEvent<Vector2> { }
+        public RectTransform content { get; set; }
+        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+    }
+
+    public class Dropdown : Selectable
+    {
+        public int value { get; set; }
+    }
+
+    public class HorizontalLayoutGroup : MonoBehaviour { }
+    public class ContentSizeFitter : MonoBehaviour { }
+}
