@@ -230,7 +230,7 @@ public class BlockBody: BlockParent
 
             if (UserData.instance.PlayerAchieveDataList[1].MissionComplete())
             {
-                _uIMain.SwitchGiftLight();
+                _uIMain.SwitchGiftLight(true);
 
             }
 
@@ -384,7 +384,7 @@ public class BlockBody: BlockParent
 
             if (UserData.instance.PlayerAchieveDataList[1].MissionComplete())
             {
-                _uIMain.SwitchGiftLight();
+                _uIMain.SwitchGiftLight(true);
 
             }
 

@@ -42,6 +42,7 @@ public class GameResInfo
         // Load sets; a missing resource makes Load throw on text.text.
         instance = Load();
         instance.InitDic();
+        mGameData.buriedJsonData = SimpleJson.SimpleJson.DeserializeObject<Dictionary<string, List<string>>>(Resources.Load<TextAsset>("Config/BuriedPointData").text);
     }
 
     /// <summary>

@@ -2,6 +2,7 @@ using CommonWorkFlow;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using GameAnalyticsSDK;
 
 /// <summary>
 /// One shop row. IDs 1 and 3 to 6 are in-app purchases (1 removes ads, the others buy diamonds); 2

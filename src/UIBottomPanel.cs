@@ -5,7 +5,6 @@ using UnityEngine.Events;
 using GameAnalyticsSDK;
 using CommonWorkFlow;
 using DG.Tweening;
-using GameRes;
 
 /// <summary>
 /// 底部面板的各种面板
@@ -1125,10 +1124,10 @@ public class UIBottomPanel : MonoBehaviour
                 {
                     // The lerp data is recorded from the balance before it is credited, so the
                     // gain can be animated from the old amount to the new one.
-                    _uIMain._CollectMask.SaveGameGoldLerpData(userdata.gameGold, userdata.gameGold + GameRes.GameResInfo.instance.ShopInfo[index].multiple,GameRes.GameResInfo.instance.ShopInfo[index].multiple);
+                    _uIMain._CollectMask.SaveGameGoldLerpData(userdata.gameGold, userdata.gameGold + GameResInfo.instance.ShopInfo[index].multiple,GameResInfo.instance.ShopInfo[index].multiple);
                     _uIMain._CollectMask.OpenPanel(2);
-                    userdata.gameGold += GameRes.GameResInfo.instance.ShopInfo[index].multiple;
-                    GameAnalytics.NewResourceEvent(GAResourceFlowType.Source, "Diamond", GameRes.GameResInfo.instance.ShopInfo[index].multiple, "Consumable", "Diamond" + GameRes.GameResInfo.instance.ShopInfo[index].multiple);
+                    userdata.gameGold += GameResInfo.instance.ShopInfo[index].multiple;
+                    GameAnalytics.NewResourceEvent(GAResourceFlowType.Source, "Diamond", GameResInfo.instance.ShopInfo[index].multiple, "Consumable", "Diamond" + GameResInfo.instance.ShopInfo[index].multiple);
                 }
                 SDKSupervisorDemo._ins.ADSPlaying = false;
             });
@@ -1137,10 +1136,10 @@ public class UIBottomPanel : MonoBehaviour
         //购买Speed
         else if (index > 6 && index <= 10)
         {
-            if (userdata.gameGold >= GameRes.GameResInfo.instance.ShopInfo[index].price)
+            if (userdata.gameGold >= GameResInfo.instance.ShopInfo[index].price)
             {
-                userdata.gameGold -= GameRes.GameResInfo.instance.ShopInfo[index].price;
-                userdata.currentMultiple += GameRes.GameResInfo.instance.ShopInfo[index].multiple;
+                userdata.gameGold -= GameResInfo.instance.ShopInfo[index].price;
+                userdata.currentMultiple += GameResInfo.instance.ShopInfo[index].multiple;
             }
             _uIMain.UpdateGameGold();
         }
@@ -1150,15 +1149,15 @@ public class UIBottomPanel : MonoBehaviour
             // A timewarp needs the player to have some damage, because the payout is total damage
             // × 2 × multiple. Example: damage 50 with multiple 3 gives 300, which is then
             // normalised against totalDamageIndex.
-            if (userdata.gameGold >= GameRes.GameResInfo.instance.ShopInfo[index].price && _worldRoot.StatisticsBallDamage() > 0)
+            if (userdata.gameGold >= GameResInfo.instance.ShopInfo[index].price && _worldRoot.StatisticsBallDamage() > 0)
             {
-                userdata.gameGold -= GameRes.GameResInfo.instance.ShopInfo[index].price;
+                userdata.gameGold -= GameResInfo.instance.ShopInfo[index].price;
 
                 // Timewarp items begin at shop index 11, so the collect mask receives an index
                 // counted from 0.
                 _uIMain._CollectMask.m_ShopIndex = index - 11;
 
-                float _SaveGold = _worldRoot.StatisticsBallDamage() * 2 * GameRes.GameResInfo.instance.ShopInfo[index].multiple;
+                float _SaveGold = _worldRoot.StatisticsBallDamage() * 2 * GameResInfo.instance.ShopInfo[index].multiple;
                 _SaveGold = MathfExpand.AsForFloat(_SaveGold, _worldRoot.totalDamageIndex);
                 _worldRoot.totalDamageIndex = MathfExpand.MathfForIndex;
 

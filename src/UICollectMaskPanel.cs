@@ -327,7 +327,7 @@ public class UICollectMaskPanel : BaseView
     /// Adds _TotalDamage × doubel to gold as a mantissa/exponent pair, then clears the stored away
     /// earnings and flags a save.
     /// </summary>
-    private void COLLECTADS(int doubel = 1)
+    public void COLLECTADS(int doubel = 1)
     {
         GameMain.instance.uiMain.LerpChangeGold(UserData.instance.gold, UserData.instance.goldIndex, UserData.instance._TotalDamage * doubel, UserData.instance._TotalDamageIndex, 1.5f);
         // ADD leaves the result's exponent in ADDIndex, which must be read right after.

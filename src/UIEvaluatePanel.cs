@@ -98,7 +98,7 @@ public class UIEvaluatePanel : BaseView
     /// </summary>
     string GetEnableText()
     {
-        if (GameMain.instance._CurrentGameLanguage == GameLanguage.Ch)
+        if (GameMain.instance._CurrentGameLanguage == GameLanguage.Cn)
         {
             return "您觉得我们的游戏如何?";
         }
@@ -114,7 +114,7 @@ public class UIEvaluatePanel : BaseView
 
     string GetSuggestText()
     {
-        if (GameMain.instance._CurrentGameLanguage == GameLanguage.Ch)
+        if (GameMain.instance._CurrentGameLanguage == GameLanguage.Cn)
         {
             return "建议";
         }
@@ -130,7 +130,7 @@ public class UIEvaluatePanel : BaseView
 
     string GetPlaceholderText()
     {
-        if (GameMain.instance._CurrentGameLanguage == GameLanguage.Ch)
+        if (GameMain.instance._CurrentGameLanguage == GameLanguage.Cn)
         {
             return "游戏真好玩!";
         }
@@ -146,7 +146,7 @@ public class UIEvaluatePanel : BaseView
 
     string GetSendText()
     {
-        if (GameMain.instance._CurrentGameLanguage == GameLanguage.Ch)
+        if (GameMain.instance._CurrentGameLanguage == GameLanguage.Cn)
         {
             return "发送";
         }
@@ -203,7 +203,7 @@ public class UIEvaluatePanel : BaseView
                 _uIMain.UpdateGameGold();
                 GameController._instance.pm.CloseCurrentPanel();
                 GameController._instance.OpenUIAwardTip();
-                GameController._instance.awardTip.InitCollectionCount(mGameData.awardCount);
+                GameController._instance.awardTip.InitCollectionCount(mGameData.awardCount, 0);
                 ShowButtoneGlow(2);
             }
             else
@@ -235,7 +235,7 @@ public class UIEvaluatePanel : BaseView
             SDKSupervisorDemo.GADesignEvent(mGameData.buriedJsonData["EvaluatePanelSuggestSend"]);
             GameController._instance.pm.CloseCurrentPanel();
             GameController._instance.OpenUIAwardTip();
-            GameController._instance.awardTip.InitCollectionCount(mGameData.awardCount);
+            GameController._instance.awardTip.InitCollectionCount(mGameData.awardCount, 0);
         });
 
         // Relies on m_StarsArray having at least one entry; an empty array throws here.

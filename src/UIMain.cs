@@ -297,9 +297,9 @@ public class UIMain : BaseView
       
         // Tall-screen devices get a taller top panel and a shorter centre panel: 100 added at the
         // top, 150 taken from the centre, 50 added to the bottom.
-        if (GameMain.instance.m_ResLvingPowerType == ResolvingPowerType.iPhoneX ||
-            GameMain.instance.m_ResLvingPowerType == ResolvingPowerType.GooglePixel ||
-            GameMain.instance.m_ResLvingPowerType == ResolvingPowerType.AndroidAllScreen)
+        if (GameMain.instance.m_ResLvingPowerType == GameMain.ResolvingPowerType.IphoneX ||
+            GameMain.instance.m_ResLvingPowerType == GameMain.ResolvingPowerType.GooglePixel ||
+            GameMain.instance.m_ResLvingPowerType == GameMain.ResolvingPowerType.AndroidAllScreen)
         {
             _TopPanelRect.anchoredPosition = new Vector2(_TopPanelRect.anchoredPosition.x , _TopPanelRect.anchoredPosition.y - 50);
             _TopPanelRect.sizeDelta = new Vector2(_TopPanelRect.sizeDelta.x , _TopPanelRect.sizeDelta.y + 100);

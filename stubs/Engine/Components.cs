@@ -46,10 +46,39 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0f)), Vector3.forward); }
     }
 
+    /// <summary>Pixels held in memory, opaque white until set.</summary>
     public class Texture2D : Texture
     {
+        Color[] pixels;
         public Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        Color[] Pixels
+        {
+            get
+            {
+                if (pixels == null) { pixels = new Color[width * height]; for (int i = 0; i < pixels.Length; i++) pixels[i] = Color.white; }
+                return pixels;
+            }
+        }
+        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+        {
+            var block = new Color[blockWidth * blockHeight];
+            for (int j = 0; j < blockHeight; j++)
+                for (int i = 0; i < blockWidth; i++) block[j * blockWidth + i] = Pixels[(y + j) * width + x + i];
+            return block;
+        }
+        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+        {
+            for (int j = 0; j < blockHeight; j++)
+                for (int i = 0; i < blockWidth; i++) Pixels[(y + j) * width + x + i] = colors[j * blockWidth + i];
+        }
+        public void Apply(bool updateMipmaps) { }
+    }
+
+    public class Canvas : Behaviour
+    {
+        public bool overrideSorting { get; set; }
+        public int sortingOrder { get; set; }
     }
 
     public class Material : Object
@@ -80,6 +109,7 @@ namespace UnityEngine
         public void Play(string stateName) { Play(stateName, -1); }
         public void Play(string stateName, int layer) { Playing = stateName; }
         public void SetTrigger(string name) { Playing = name; }
+        public void Update(float deltaTime) { }
     }
 
     public class Animation : Behaviour
@@ -104,6 +134,7 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
         public bool isPlaying { get; private set; }

@@ -308,8 +308,11 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName)
         {
             var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
+            Coroutine c = StartCoroutine((IEnumerator)m.Invoke(this, null));
+            c.method = methodName;
+            return c;
         }
+        public void StopCoroutine(string methodName) { foreach (var c in coroutines.Where(c => c.method == methodName).ToArray()) StopCoroutine(c); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.done = true; coroutines.Remove(routine); } }
         public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines.Where(c => c.routine == routine).ToArray()) StopCoroutine(c); }
         public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) StopCoroutine(c); }
@@ -328,7 +331,7 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
+    public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]

@@ -83,6 +83,7 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject { get; internal set; }
+        public Component collider { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
     }
 

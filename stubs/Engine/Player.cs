@@ -264,6 +264,7 @@ namespace UnityEngine
     {
         readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
+        internal string method;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done, waitsFrame, waitsEndOfFrame;
         object waiting;

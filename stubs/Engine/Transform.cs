@@ -176,6 +176,17 @@ namespace UnityEngine
         }
     }
 
+    public static class RectTransformUtility
+    {
+        /// <summary>UI positions are screen pixels here (an overlay canvas of the screen's size).</summary>
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
+        {
+            Vector3 s = rect.lossyScale;
+            Vector2 p = screenPoint - (Vector2)rect.position, size = Vector2.Scale(rect.sizeDelta, s);
+            return p.x >= -rect.pivot.x * size.x && p.x <= (1f - rect.pivot.x) * size.x && p.y >= -rect.pivot.y * size.y && p.y <= (1f - rect.pivot.y) * size.y;
+        }
+    }
+
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
@@ -188,6 +199,17 @@ namespace UnityEngine
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
         public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
+        /// <summary>The lower left and upper right corners from the anchor point.</summary>
+        public Vector2 offsetMin
+        {
+            get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
+            set { Vector2 d = value - offsetMin; anchoredPosition += Vector2.Scale(d, Vector2.one - pivot); sizeDelta -= d; }
+        }
+        public Vector2 offsetMax
+        {
+            get { return offsetMin + sizeDelta; }
+            set { Vector2 d = value - offsetMax; anchoredPosition += Vector2.Scale(d, pivot); sizeDelta += d; }
+        }
         internal void CopyRect(RectTransform s)
         {
             sizeDelta = s.sizeDelta;

@@ -30,9 +30,12 @@ namespace SimpleJson
 
     public static class SimpleJson
     {
+        /// <summary>A JsonObject or JsonArray, or the value read into T when T is another type.</summary>
         public static T DeserializeObject<T>(string json)
         {
-            return (T)Convert(JToken.Parse(json));
+            JToken token = JToken.Parse(json);
+            object value = Convert(token);
+            return value is T typed ? typed : token.ToObject<T>();
         }
 
         public static string SerializeObject(object json)

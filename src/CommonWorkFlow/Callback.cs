@@ -1,0 +1,4 @@
+namespace CommonWorkFlow
+{
+    public delegate void Callback();
+}
