@@ -17,7 +17,13 @@ namespace UnityEngine
         static int nextID = 1;
         readonly int instanceID = nextID++;
         internal bool destroyed;
-        public string name { get; set; } = string.Empty;
+        string nameValue = string.Empty;
+        /// <summary>A component's name is its object's name.</summary>
+        public string name
+        {
+            get { return this is Component c && c.gameObject != null ? c.gameObject.name : nameValue; }
+            set { if (this is Component c && c.gameObject != null) c.gameObject.name = value; else nameValue = value; }
+        }
         public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return instanceID; }
@@ -58,9 +64,14 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             GameObject copy = source.CloneHierarchy(map);
             copy.name = source.name + "(Clone)";
-            if (parent != null) copy.transform.SetParent(parent, worldPositionStays);
-            else copy.EnterScene();
             foreach (var pair in map) if (pair.Value is Component comp) comp.CopySerializedFrom((Component)pair.Key, map);
+            copy.transform.SetParentRaw(parent);
+            copy.EnterScene();
+            if (worldPositionStays)
+            {
+                copy.transform.position = source.transform.position;
+                copy.transform.rotation = source.transform.rotation;
+            }
             if (activate) Lifecycle.Activate(copy);
             return original is GameObject ? copy : map[original];
         }
@@ -169,7 +180,7 @@ namespace UnityEngine
         }
         internal void EnterScene()
         {
-            inScene = true;
+            inScene = transform.parent == null || transform.parent.gameObject.inScene;
             if (transform.parent == null && !roots.Contains(this)) roots.Add(this);
         }
         internal void RemoveComponent(Component c)
@@ -251,7 +262,7 @@ namespace UnityEngine
     public class Component : Object
     {
         GameObject owner;
-        internal void Attach(GameObject go) { owner = go; name = go.name; }
+        internal void Attach(GameObject go) { owner = go; }
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }

@@ -58,7 +58,7 @@ namespace UnityEngine
     {
         static void Write(LogType type, string message, string stack = "")
         {
-            Console.Error.WriteLine(type == LogType.Log ? message : type + ": " + message);
+            Console.Error.WriteLine(type == LogType.Log ? message : type + ": " + message + (stack == "" ? "" : "\n" + stack));
             Application.Logged(message, stack, type);
         }
         public static void Log(object message) { Write(LogType.Log, message?.ToString() ?? "Null"); }

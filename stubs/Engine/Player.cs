@@ -33,7 +33,7 @@ namespace UnityEngine
         {
             public float due, repeat;
             public Action action;
-            public bool cancelled, unscaled;
+            public bool cancelled;
             public MonoBehaviour owner;
             public string method;
         }

@@ -10,8 +10,9 @@
  *   gets each null serialized field of an engine type filled with a blank placeholder.
  * A prefab description is JSON: {"name", "active", "tag", "layer", "position": [x,y,z],
  * "scale": [x,y,z], "size": [w,h], "components": {"Type": {"field": value}}, "children": [...]}.
- * A field that holds an object names a path inside the prefab ("" is its root), or an asset as
- * "res:<path>"; other values are read as JSON into the field's type.
+ * A field that holds an object names a path inside the prefab ("" is its root; a missing child is
+ * made), or an asset as "res:<path>"; other values are read as JSON into the field's type. A field
+ * the description sets to null stays null.
  */
 using System;
 using System.Collections.Generic;
@@ -107,11 +108,11 @@ namespace UnityEngine
         /// <summary>Fills each null serialized field of an engine type with a blank placeholder:
         /// a child object for a GameObject or a component, a blank asset, an empty array or list.
         /// Fields of the project's own types are left as they are.</summary>
-        internal static void Fill(Component c)
+        internal static void Fill(Component c, IEnumerable<string> described = null)
         {
             foreach (var f in Serialization.Fields(c.GetType()))
             {
-                if (f.GetValue(c) != null && !(f.GetValue(c) is Object o && o == null)) continue;
+                if (f.GetValue(c) != null && !(f.GetValue(c) is Object o && o == null) || described != null && described.Contains(f.Name)) continue;
                 if (f.DeclaringType.Assembly == Serialization.Engine) continue;
                 object value = Make(f.FieldType, f.Name, c.gameObject);
                 if (value != null) f.SetValue(c, value);
@@ -156,7 +157,7 @@ namespace UnityEngine
                     else prop.SetValue(component, Value(prop.PropertyType, p.Value, root));
                 }
             }
-            foreach (var (component, _) in fields) Placeholder.Fill(component);
+            foreach (var (component, values) in fields) Placeholder.Fill(component, values.Properties().Select(x => x.Name));
             return root;
         }
 
@@ -212,7 +213,7 @@ namespace UnityEngine
             {
                 string path = (string)token;
                 if (path.StartsWith("res:")) return Resources.Load(path.Substring(4), type);
-                Transform t = root.transform.FindStrict(path) ?? throw new InvalidDataException(root.name + " has no child " + path);
+                Transform t = root.transform.Find(path);
                 if (type == typeof(GameObject)) return t.gameObject;
                 if (type == typeof(Transform) || type == typeof(RectTransform)) return t;
                 return t.gameObject.GetComponent(type);

@@ -21,8 +21,18 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
+    public struct Scene
+    {
+        public string name { get; internal set; }
+        /// <summary>The root objects, those kept over loads among them.</summary>
+        public GameObject[] GetRootGameObjects() { return GameObject.Roots.ToArray(); }
+    }
+
     public static class SceneManager
     {
+        static string active;
+        public static Scene GetActiveScene() { return new Scene { name = active }; }
+
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         static readonly List<AsyncOperation> loading = new List<AsyncOperation>();
 
@@ -34,6 +44,7 @@ namespace UnityEngine.SceneManagement
         {
             if (!builders.TryGetValue(name, out var build)) throw new ArgumentException("Scene '" + name + "' is not registered");
             foreach (var go in GameObject.Roots.ToArray()) if (!go.keepOnLoad) go.DestroyHierarchy();
+            active = name;
             Lifecycle.Deferred(build);
         }
 
@@ -58,6 +69,6 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        internal static void Reset() { loading.Clear(); }
+        internal static void Reset() { loading.Clear(); active = null; }
     }
 }

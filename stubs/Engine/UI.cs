@@ -145,7 +145,15 @@ namespace UnityEngine.UI
         public ToggleGroup group
         {
             get { return groupValue; }
-            set { groupValue?.toggles.Remove(this); groupValue = value; value?.toggles.Add(this); if (on) value?.TurnOthersOff(this); }
+            set { groupValue?.toggles.Remove(this); groupValue = value; if (isActiveAndEnabled) Join(); }
+        }
+        void OnEnable() { Join(); }
+        void OnDisable() { groupValue?.toggles.Remove(this); }
+        void Join()
+        {
+            if (groupValue == null || groupValue.toggles.Contains(this)) return;
+            groupValue.toggles.Add(this);
+            if (on) groupValue.TurnOthersOff(this);
         }
         public bool isOn
         {
@@ -168,7 +176,7 @@ namespace UnityEngine.UI
         public bool allowSwitchOff { get; set; }
         internal void TurnOthersOff(Toggle keep)
         {
-            foreach (var t in toggles.ToArray()) if (t != keep && t.isOn) { t.group = null; t.isOn = false; t.group = this; }
+            foreach (var t in toggles.ToArray()) if (t != keep && t.isOn) { toggles.Remove(t); t.isOn = false; toggles.Add(t); }
         }
     }
 

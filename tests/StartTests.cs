@@ -1,0 +1,32 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StartTests : Fresh
+{
+    const string BallPanel = "Canvas/UIMain/BottomPanel/Content/BallPanel/Scroll View/Viewport/Content/";
+
+    [Fact]
+    public void TheStartBuildsTheMainScreenAndIdlingEarnsGoldAndClearsALevel()
+    {
+        Start();
+        string screen = Program.Show(null);
+        Assert.Contains("Canvas/UIMain/_AssetsText  \"0\"", screen);
+        Assert.Contains("Canvas/UIMain/_LevelText  \"lv.1\"", screen);
+        foreach (string tab in new[] { "GainToggle", "BallToggle", "PrestigeToggle", "SettingToggle" })
+        {
+            Assert.Contains("Canvas/UIMain/BottomPanel/BottomToggle/" + tab, screen);
+        }
+
+        Program.Run("click " + BallPanel + "BallItem(Clone)[1]/_ItemButton");
+        Player.Frames(600);
+        Assert.True(GameMain.instance._CurrentGold > 0);
+        for (int i = 0; i < 30 && UserData.instance.level == 1; i++)
+        {
+            Player.Frames(120);
+        }
+
+        Assert.Equal(2, UserData.instance.level);
+        Assert.Empty(Errors);
+    }
+}
