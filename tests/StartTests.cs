@@ -29,4 +29,22 @@ public class StartTests : Fresh
         Assert.Equal(2, UserData.instance.level);
         Assert.Empty(Errors);
     }
+
+    [Fact]
+    public void ABulletHittingABlockTakesItsDamageAndPaysGold()
+    {
+        Start();
+        BlockBody block = GameMain.instance.worldRoot._squareParent.First(b => !b._IsDie);
+        float hp = block._CurrentHP;
+        Vector3 at = block.transform.position;
+
+        BulletManager.instance.SetBullet();
+        BulletManager.instance.StartUp_Bullet(0, at + Vector3.left, Vector3.right, 2f, 0, 10f, 1, 0.3f, 0.6f);
+        Player.Frames(20);
+
+        Assert.Equal(hp - 2f, block._CurrentHP, 3);
+        Assert.Equal(2f, GameMain.instance._CurrentGold, 3);
+        Assert.DoesNotContain(BulletManager.instance.GetComponentsInChildren<Bullet>(), b => b.gameObject.activeSelf);
+        Assert.Empty(Errors);
+    }
 }
