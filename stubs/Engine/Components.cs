@@ -37,11 +37,6 @@ namespace UnityEngine
             Vector3 c = transform.position;
             return new Vector3(c.x + (p.x - Screen.width / 2f) * UnitsPerPixel, c.y + (p.y - Screen.height / 2f) * UnitsPerPixel, c.z + p.z);
         }
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            Vector3 c = transform.position;
-            return new Vector3((w.x - c.x) / UnitsPerPixel + Screen.width / 2f, (w.y - c.y) / UnitsPerPixel + Screen.height / 2f, w.z - c.z);
-        }
         public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
         public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0f)), Vector3.forward); }
     }
@@ -85,7 +80,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         public void SetTexture(string name, Texture value) { textures[name] = value; }
-        public Texture GetTexture(string name) { return textures.TryGetValue(name, out var t) ? t : null; }
     }
 
     public class Renderer : Component
@@ -136,7 +130,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool isPlaying { get; private set; }
         /// <summary>The clips played, in order.</summary>
         public readonly List<string> Played = new List<string>();

@@ -24,9 +24,7 @@ namespace UnityEngine
             get { return this is Component c && c.gameObject != null ? c.gameObject.name : nameValue; }
             set { if (this is Component c && c.gameObject != null) c.gameObject.name = value; else nameValue = value; }
         }
-        public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() { return instanceID; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
         public static bool operator ==(Object a, Object b)
@@ -101,7 +99,6 @@ namespace UnityEngine
         }
     }
 
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public class GameObject : Object
@@ -227,7 +224,6 @@ namespace UnityEngine
             }
             return SceneObjects().FirstOrDefault(o => o.name == name && o.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) { return SceneObjects().FirstOrDefault(o => o.tag == tag && o.activeInHierarchy); }
 
         internal GameObject CloneHierarchy(Dictionary<Object, Object> map)
         {
@@ -307,7 +303,6 @@ namespace UnityEngine
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal readonly List<Player.Timer> invokes = new List<Player.Timer>();
 
-        public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -338,7 +333,6 @@ namespace UnityEngine
         {
             foreach (var t in invokes.Where(t => t.method == methodName).ToArray()) { t.cancelled = true; invokes.Remove(t); }
         }
-        public bool IsInvoking(string methodName) { return invokes.Any(t => t.method == methodName && !t.cancelled); }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }

@@ -105,7 +105,6 @@ namespace UnityEngine
             if (ignore) { ignored.Add((layer1, layer2)); ignored.Add((layer2, layer1)); }
             else { ignored.Remove((layer1, layer2)); ignored.Remove((layer2, layer1)); }
         }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored.Contains((layer1, layer2)); }
 
         static bool Live(Component c) { return c != null && !c.destroyed && c.gameObject.activeInHierarchy && !(c is Behaviour b && !b.enabled); }
 

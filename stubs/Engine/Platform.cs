@@ -63,9 +63,7 @@ namespace UnityEngine
         }
         public static void Log(object message) { Write(LogType.Log, message?.ToString() ?? "Null"); }
         public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-        public static void LogWarning(object message) { Write(LogType.Warning, message?.ToString() ?? "Null"); }
         public static void LogError(object message) { Write(LogType.Error, message?.ToString() ?? "Null"); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? ""); }
     }
 
@@ -90,9 +88,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out var v) && v is double d ? (float)d : defaultValue; }
         public static void SetString(string key, string value) { Values[key] = value; }
         public static void SetInt(string key, int value) { Values[key] = (long)value; }
-        public static void SetFloat(string key, float value) { Values[key] = (double)value; }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
         public static void DeleteAll() { Values.Clear(); }
         public static void Save() { if (values != null) System.IO.File.WriteAllText(File, JsonConvert.SerializeObject(values)); }
     }

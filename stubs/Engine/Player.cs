@@ -19,11 +19,8 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float deltaTime { get; internal set; } = Step;
-        public static float unscaledDeltaTime { get { return Step; } }
-        public static float fixedDeltaTime { get; set; } = Step;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
     }
 
     /// <summary>Runs the frames. Used by the start (play/) and by the tests.</summary>

@@ -140,9 +140,5 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(json)) return default(T);
             return JsonConvert.DeserializeObject<T>(json, Settings(false));
         }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            JsonConvert.PopulateObject(json, objectToOverwrite, Settings(false));
-        }
     }
 }

@@ -66,7 +66,6 @@ namespace UnityEngine
             return new Vector3(Div(unrotated.x, localScaleValue.x), Div(unrotated.y, localScaleValue.y), Div(unrotated.z, localScaleValue.z));
         }
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-        public void Translate(Vector3 translation) { position += rotation * translation; }
         public void Rotate(Vector3 eulers) { localRotationValue = localRotationValue * Quaternion.Euler(eulers); }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
@@ -110,7 +109,6 @@ namespace UnityEngine
             if (this is RectTransform r && t is RectTransform s) r.CopyRect(s);
         }
 
-        public int GetSiblingIndex() { return parentValue == null ? GameObject.Roots.IndexOf(gameObject) : parentValue.children.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {
             if (parentValue == null) return;
@@ -118,7 +116,6 @@ namespace UnityEngine
             parentValue.children.Insert(Math.Max(0, Math.Min(index, parentValue.children.Count)), this);
         }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public bool IsChildOf(Transform p) { return this == p || (parentValue != null && parentValue.IsChildOf(p)); }
 
         /// <summary>Finds a child by name or by a path of names; on an object from a prefab a
