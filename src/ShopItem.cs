@@ -141,9 +141,7 @@ public class ShopItem : MonoBehaviour
         JudgeAwardCount();
 
         buyButton.interactable = true;
-        // The limit checks run one after another, so on any row the second-video limit can
-        // override the first-video result; once secondVedioCount reaches 5, every row is disabled
-        // here.
+        // Each video row is disabled here once its own daily limit of 5 is used up.
         if (userData.firstVedioCount < 5)
         {
             if (ID == 2)
@@ -162,7 +160,7 @@ public class ShopItem : MonoBehaviour
                 buyButton.interactable = true;
             }
         }
-        else
+        else if (ID == 2)
         {
             buyButton.interactable = false;
         }
@@ -185,7 +183,7 @@ public class ShopItem : MonoBehaviour
                 buyButton.interactable = true;
             }
         }
-        else
+        else if (ID == 7)
         {
             buyButton.interactable = false;
         }
