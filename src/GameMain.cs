@@ -708,6 +708,11 @@ public class GameMain : MonoBehaviour
 		{
 			this.userdata.freeRefreshTime = 0f;
 			this.userdata.currentfreeCount = this.userdata.freeCount;
+			// The per-second tick refreshes the tile only while claims are missing.
+			if (this.uiMain != null && this.uiMain.m_DiamondsItem != null)
+			{
+				this.uiMain.m_DiamondsItem.UpdateDiamondsItem();
+			}
 		}
 		this.userdata.tapXSixTime -= (float)elapsed.TotalSeconds;
 		if (this.uiMain != null)
