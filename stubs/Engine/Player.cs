@@ -81,6 +81,9 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.unscaledTime += Time.Step;
             Time.frameCount++;
+            // As in Unity, a behaviour starts before its first FixedUpdate and physics step.
+            foreach (var b in Active().ToList())
+                if (Live(b) && !b.started) { b.started = true; Lifecycle.Call(b, "Start"); }
             var behaviours = Active().ToList();
             if (Time.timeScale > 0f)
             {
