@@ -774,7 +774,7 @@ public class GameMain : MonoBehaviour
 				}
 			}
 		}
-		if (elapsed.Seconds >= 5)
+		if (elapsed.TotalSeconds >= 5)
 		{
 			// Offline reward is the saved damage times 2 times the seconds away. AsForFloat then
 			// normalizes it against the stored unit index, and the new index is read from the
