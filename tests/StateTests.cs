@@ -1,0 +1,307 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Offline earnings, the rating prompt, the settings tab, the new-player guide, saving and
+/// loading, and the timed boosts, each reached from the start as a player reaches it.
+/// </summary>
+public class StateTests : Fresh
+{
+    const string Main = "Canvas/UIMain/";
+    const string Balls = Main + "BottomPanel/Content/BallPanel/Scroll View/Viewport/Content/";
+    const string Tabs = Main + "BottomPanel/BottomToggle/";
+
+    string SaveFile { get { return Path.Combine(SaveFolder, "DefaultUser.json"); } }
+
+    /// <summary>
+    /// Waits for the background save until the file holds what the test expects.
+    /// </summary>
+    JObject Saved(Func<JObject, bool> holds)
+    {
+        JObject saved = null;
+        for (int i = 0; i < 200 && (saved == null || !holds(saved)); i++)
+        {
+            Thread.Sleep(20);
+            try { saved = JObject.Parse(File.ReadAllText(SaveFile)); } catch (IOException) { } catch (Newtonsoft.Json.JsonException) { }
+        }
+        Assert.True(saved != null && holds(saved), "the save never held what was expected");
+        return saved;
+    }
+
+    /// <summary>
+    /// The app is closed and opened again on the same save folder.
+    /// </summary>
+    void Restart()
+    {
+        Player.Reset();
+        Start();
+    }
+
+    string Text(string path)
+    {
+        string line = Program.Show(path).Split('\n')[0];
+        return line.Substring(line.IndexOf('"') + 1).TrimEnd('"', '\r');
+    }
+
+    [Fact]
+    public void UserDataCreatedOnAFirstStartSavedAndLoadedBack()
+    {
+        Start();
+        Assert.True(Saved(s => s["level"] != null)["firstGame"].Value<bool>());
+
+        Program.Run("click " + Balls + "BallItem(Clone)[1]/_ItemButton");
+        Player.Frames(600);
+        Program.Run("click " + Main + "_CollectButton");
+        Program.Run("click Canvas/Popups/NewCollectMask(Clone)/Tween/GoldCollectPanel/CollectButton");
+        Player.Frames(120);
+        float gold = UserData.instance.gold;
+        Assert.True(gold > 0);
+        Program.Run("pause");
+        JObject paused = Saved(s => s["gold"].Value<float>() == gold);
+        Assert.False(paused["firstGame"].Value<bool>());
+        Assert.False(paused["unlockBall"][1].Value<bool>());
+        Program.Run("resume");
+        Program.Run("click " + Balls + "BallItem(Clone)[1]/_ItemButton");
+        int ballLevel = UserData.instance.currentBallLevel[1];
+        Assert.Equal(2, ballLevel);
+        gold = UserData.instance.gold;
+        Program.Run("quit");
+        Saved(s => s["currentBallLevel"][1].Value<int>() == ballLevel);
+
+        Restart();
+        Assert.Equal(gold, UserData.instance.gold);
+        Assert.Equal(ballLevel, UserData.instance.currentBallLevel[1]);
+        Assert.Equal(GameMain.instance.GetCompanyStr(UserData.instance.gold, UserData.instance.goldIndex), Text(Main + "_AssetsText"));
+        Assert.Single(GameMain.instance.worldRoot._CurrentBallList.Where(b => b != null));
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void AfterAnHourAwayTheCollectPanelOffersTheEarningsCollectDoubleThenX5()
+    {
+        Start();
+        Program.Run("click " + Balls + "BallItem(Clone)[1]/_ItemButton");
+        Player.Frames(300);
+        Program.Run("pause");
+        JObject saved = Saved(s => s["_TotalDamage"].Value<float>() > 0f);
+        float perSecond = saved["_TotalDamage"].Value<float>();
+        // An hour away, as the game's own save holds it after the phone was put down.
+        saved["version"] = DateTime.Now.AddHours(-1).ToString();
+        File.WriteAllText(SaveFile, saved.ToString());
+
+        Restart();
+        const string Panel = "Canvas/UICollectMaskPanel/Tween/GoldCollectPanel/";
+        Player.Frames(200);
+        float earned = UserData.instance._TotalDamage;
+        Assert.Equal(perSecond * 2f * 3.6f, earned, 1);
+        Assert.Equal(1, UserData.instance._TotalDamageIndex);
+        Assert.Equal("Welcome back", Text(Panel + "WelcomeText"));
+        Assert.Equal(GameMain.instance.GetCompanyStr(earned, 1), Text(Panel + "GoldText"));
+        Assert.Equal("COLLECT", Text(Panel + "CollectButton/Text"));
+        Assert.Equal("Double", Text(Panel + "DoubleGoldButton/Text"));
+
+        Program.Run("click " + Panel + "DoubleGoldButton");
+        Assert.Equal("X 5", Text(Panel + "DoubleGoldButton/Text"));
+        Program.Run("click " + Panel + "DoubleGoldButton");
+        Player.Frames(120);
+        Assert.Null(GameObject.Find("Canvas/UICollectMaskPanel"));
+        Assert.Equal(earned * 5f, UserData.instance.gold, 1);
+        Assert.Equal(1, UserData.instance.goldIndex);
+        Assert.Equal(0f, UserData.instance._TotalDamage);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void TheRatingPromptNeedsTheNetworkAndFiveStarsAndContinueGive20Gems()
+    {
+        Environment.SetEnvironmentVariable("UNITY_NO_NETWORK", "1");
+        try
+        {
+            Start();
+            // The guide is over, as buying the first big ball ends it.
+            UserData.instance.newPlayerIndexCount = 16;
+            UserData.instance.IsGuideState = false;
+            Player.Frames(120);
+            Assert.Null(GameObject.Find("Canvas/UIEvaluatePanel"));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("UNITY_NO_NETWORK", null);
+        }
+        Player.Frames(60);
+        const string Panel = "Canvas/UIEvaluatePanel/Background/";
+        Assert.Equal("what do you think of our game?", Text("Canvas/UIEvaluatePanel/m_ContentText"));
+        Program.Run("click " + Panel + "Stars/Star5");
+        Assert.Equal(5, Enumerable.Range(1, 5).Count(i => GameObject.Find(Panel + "Stars/Star" + i + "/m_StarsMask") != null));
+        Program.Run("click " + Panel + "ExtraObj/ContinueBut");
+        Player.Frames(60);
+        Assert.Equal("20", Text("Canvas/UIAwardTip/gainCountText"));
+        Program.Run("click Canvas/UIAwardTip/collectionButton");
+        Player.Frames(240);
+        Assert.Equal(20, UserData.instance.gameGold);
+        Assert.Equal("20", Text(Main + "m_TopGameGoldText"));
+        Assert.True(UserData.instance.InGetEvaluat);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void FewerStarsOpenTheSuggestionPanelWhoseSendGives10Gems()
+    {
+        Start();
+        UserData.instance.newPlayerIndexCount = 16;
+        UserData.instance.IsGuideState = false;
+        Player.Frames(120);
+        const string Panel = "Canvas/UIEvaluatePanel/Background/";
+        Assert.Null(GameObject.Find(Panel + "SuggestPanel"));
+        Program.Run("click " + Panel + "Stars/Star3");
+        Assert.Equal("Suggest", Text(Panel + "ExtraObj/ContinueBut/Text"));
+        Program.Run("click " + Panel + "ExtraObj/ContinueBut");
+        Assert.Null(GameObject.Find(Panel + "ExtraObj"));
+        Assert.Equal("SEND", Text(Panel + "SuggestPanel/SendButton/Text"));
+        Program.Run("click " + Panel + "SuggestPanel/SendButton");
+        Player.Frames(60);
+        Assert.Equal("10", Text("Canvas/UIAwardTip/gainCountText"));
+        Program.Run("click Canvas/UIAwardTip/collectionButton");
+        Player.Frames(240);
+        Assert.Equal(10, UserData.instance.gameGold);
+        Assert.True(UserData.instance.InGetEvaluat);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void SettingsTabMuteSilencesGameSoundManagerPrivacyHandAndRestore()
+    {
+        CultureInfo culture = CultureInfo.CurrentUICulture;
+        CultureInfo.CurrentUICulture = new CultureInfo("zh-CN");
+        try
+        {
+            Start();
+        }
+        finally
+        {
+            CultureInfo.CurrentUICulture = culture;
+        }
+        Program.Run("toggle " + Tabs + "SettingToggle");
+        const string Cards = Main + "BottomPanel/Content/SettingPanel/Scroll View/Viewport/Content/";
+        Assert.Equal(new[] { "静音", "隐私", "惯用手", "恢复购买" }, Enumerable.Range(0, 4).Select(i => Text(Cards + "SettingItem(Clone)[" + i + "]/_ItemNameText")));
+        var played = GameObject.Find("GameSoundManager").GetComponents<AudioSource>()[0].Played;
+
+        // Mute: the button's own click sounds, then silence while the sound is off.
+        Program.Run("click " + Cards + "SettingItem(Clone)[0]/ItemButton");
+        Assert.False(UserData.instance.audio);
+        Assert.Equal("开", Text(Cards + "SettingItem(Clone)[0]/ItemButton/Text"));
+        Assert.Equal(new[] { "ClickDown", "ClickUp" }, played.Skip(played.Count - 2));
+        int heard = played.Count;
+        Program.Run("toggle " + Tabs + "GainToggle");
+        Program.Run("toggle " + Tabs + "SettingToggle");
+        Program.Run("click " + Cards + "SettingItem(Clone)[0]/ItemButton");
+        Assert.Equal(heard, played.Count);
+        Assert.True(UserData.instance.audio);
+
+        // Privacy: the agreement and the buttons wired to it.
+        Program.Run("click " + Cards + "SettingItem(Clone)[1]/ItemButton");
+        Assert.Contains("EUAgreement(Clone)/MainPanel", Program.Show("EUAgreement(Clone)"));
+        Program.Run("send EUAgreement(Clone) Close");
+        Assert.Contains("EUAgreement(Clone)/ContinuePanel/AgreeBut", Program.Show("EUAgreement(Clone)"));
+        Assert.DoesNotContain("MainPanel", Program.Show("EUAgreement(Clone)"));
+        Program.Run("send EUAgreement(Clone) Agree");
+        Program.Run("send EUAgreement(Clone)/SecretUI showStart");
+        Assert.Contains("SecretUI/StartUI/askbg/msg1", Program.Show("EUAgreement(Clone)"));
+        Program.Run("send EUAgreement(Clone)/SecretUI clickBtn 0");
+        Assert.Equal(1, PlayerPrefs.GetInt("secretAgree"));
+        Assert.DoesNotContain("SecretUI", Program.Show("EUAgreement(Clone)"));
+        Program.Run("send EUAgreement(Clone) Continue");
+        Assert.Null(GameObject.Find("EUAgreement(Clone)"));
+
+        // Hand: the shoot button moves to the other side.
+        Assert.Equal("左手", Text(Cards + "SettingItem(Clone)[2]/ItemButton/Text"));
+        Program.Run("click " + Cards + "SettingItem(Clone)[2]/ItemButton");
+        Assert.False(UserData.instance.IsRight);
+        Assert.Equal("右手", Text(Cards + "SettingItem(Clone)[2]/ItemButton/Text"));
+        Assert.NotNull(GameObject.Find(Main + "LeftShootButton"));
+        Assert.Null(GameObject.Find(Main + "RightShootButton"));
+
+        // Restore purchases: the store finds nothing.
+        Program.Run("click " + Cards + "SettingItem(Clone)[3]/ItemButton");
+        Assert.Equal("恢复", Text(Cards + "SettingItem(Clone)[3]/ItemButton/Text"));
+        Assert.False(UserData.instance.removeADS);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void TheGuideFingerWalksTheFirstStepsAsEachIsDone()
+    {
+        Start();
+        var guide = GameMain.instance._newPlayerGuide;
+        Action<int, string> points = (step, target) =>
+        {
+            Player.Frames(60);
+            Assert.Equal(step, UserData.instance.newPlayerIndexCount);
+            Transform at = guide._circleGuidanceController.Target[step].transform;
+            Assert.Equal(target, at.name);
+            Assert.True(Vector3.Distance(at.position, guide.fingerTransform.position) < 0.01f);
+            Assert.All(guide.fingerChilds, c => Assert.Equal(1f, c.color.a));
+        };
+        points(0, "_ItemButton");
+        Program.Run("click " + Balls + "BallItem(Clone)[1]/_ItemButton");
+        points(1, "ShootButton");
+        for (int i = 0; i < 5; i++) Program.Run("click " + Main + "RightShootButton/ShootButton");
+        Player.Frames(60);
+        // The collect step waits for 200 gold.
+        Assert.All(guide.fingerChilds, c => Assert.Equal(0f, c.color.a));
+        UserData.instance.gold = 200f;
+        points(3, "_CollectButton");
+        Program.Run("click " + Main + "_CollectButton");
+        points(4, "_ItemButton");
+        Assert.Same(guide._circleGuidanceController.Target[4], GameMain.instance.uiMain._NewUIBottomPanels[1]._NewBallItemList[2].ButtonImage);
+        Program.Run("click Canvas/Popups/NewCollectMask(Clone)/Tween/GoldCollectPanel/CollectButton");
+        Program.Run("click " + Balls + "BallItem(Clone)[2]/_ItemButton");
+        // The power step waits for level 11; the guide goes on there after a restart.
+        UserData.instance.level = 11;
+        Program.Run("quit");
+        Saved(s => s["level"].Value<int>() == 11);
+        Restart();
+        guide = GameMain.instance._newPlayerGuide;
+        points(9, "PowerButton");
+        Program.Run("click " + Main + "PowerButton");
+        points(10, "ADSButton");
+        Program.Run("click Canvas/UIBulletPower/ADSButton");
+        points(11, "GainToggle");
+        Program.Run("toggle " + Tabs + "GainToggle");
+        points(12, "_ItemButton");
+        Program.Run("click " + Main + "BottomPanel/Content/GainPanel/Scroll View/Viewport/Content/TechnologyItem(Clone)[0]/_ItemButton");
+        Player.Frames(60);
+        Assert.Equal(13, UserData.instance.newPlayerIndexCount);
+        Assert.True(UserData.instance.tapXSixTime > 0f);
+        UserData.instance.level = 31;
+        Program.Run("quit");
+        Saved(s => s["level"].Value<int>() == 31);
+        Restart();
+        guide = GameMain.instance._newPlayerGuide;
+        points(13, "PrestigeToggle");
+        Program.Run("toggle " + Tabs + "PrestigeToggle");
+        points(14, "_ItemButton");
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void TimedBoostsCountDownEachSecondAndTheirBadgesShowTheTimeLeft()
+    {
+        Start();
+        Program.Run("toggle " + Tabs + "GainToggle");
+        Program.Run("click " + Main + "BottomPanel/Content/GainPanel/Scroll View/Viewport/Content/TechnologyItem(Clone)[0]/_ItemButton");
+        Assert.Equal(150f, UserData.instance.tapXSixTime);
+        Player.Frames(60 * 3 + 30);
+        Assert.Equal(147f, UserData.instance.tapXSixTime);
+        Assert.Equal("02:27", Text(Main + "MindleBuff/AutoShootBuff/AutoShootTime"));
+        Assert.NotNull(GameObject.Find(Main + "CenteerBG/GameBg/EdgeGlow"));
+        Assert.Null(GameObject.Find(Main + "MindleBuff/PowerBuff"));
+        Assert.Empty(Errors);
+    }
+}
