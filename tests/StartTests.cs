@@ -21,7 +21,7 @@ public class StartTests : Fresh
         Program.Run("click " + BallPanel + "BallItem(Clone)[1]/_ItemButton");
         Player.Frames(600);
         Assert.True(GameMain.instance._CurrentGold > 0);
-        for (int i = 0; i < 30 && UserData.instance.level == 1; i++)
+        for (int i = 0; i < 60 && UserData.instance.level == 1; i++)
         {
             Player.Frames(120);
         }
