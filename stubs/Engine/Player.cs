@@ -82,6 +82,9 @@ namespace UnityEngine
             Time.unscaledTime += Time.Step;
             Time.frameCount++;
             var behaviours = Active().ToList();
+            // As in Unity, a behaviour's Start comes before its first FixedUpdate and physics message.
+            foreach (var b in behaviours)
+                if (Live(b) && !b.started) { b.started = true; Lifecycle.Call(b, "Start"); }
             if (Time.timeScale > 0f)
             {
                 foreach (var b in behaviours) if (Live(b)) Lifecycle.Call(b, "FixedUpdate");
