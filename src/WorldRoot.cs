@@ -1195,9 +1195,12 @@ public class WorldRoot : MonoBehaviour
         }
         else
         {
-            if (hp < UserData.instance.currentSquareHP)
+            // The share is counted in the total's unit; when the total has gone up a unit past the
+            // block HP, it is brought back to the block HP's unit.
+            if (_lifeSquareTotalHPIndex > UserData.instance.currentSquareHPIndex)
             {
                 hpIndex = MathfExpand.GetIndex(hp * (1000), UserData.instance.currentSquareHPIndex);
+                hp = MathfExpand.AsFloat(hp * 1000);
             }
             else
             {
