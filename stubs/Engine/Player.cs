@@ -1,9 +1,9 @@
 /*
  * Stand-in for the Unity player (not Unity's code): the frame loop and the messages it sends.
- * A frame is a fixed step of 1/60 s scaled by Time.timeScale: FixedUpdate and the 2D physics,
- * Start for the new behaviours, Update, the coroutines and Invoke timers, LateUpdate, then the
- * end-of-frame work (WaitForEndOfFrame, Destroy). A message that throws is logged and the frame
- * goes on, as in Unity.
+ * A frame is a fixed step of 1/60 s scaled by Time.timeScale: Start for the new behaviours,
+ * FixedUpdate and the 2D physics, Start for those made there, Update, the coroutines and Invoke
+ * timers, LateUpdate, then the end-of-frame work (WaitForEndOfFrame, Destroy). A message that
+ * throws is logged and the frame goes on, as in Unity.
  */
 using System;
 using System.Collections;
@@ -78,11 +78,8 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.unscaledTime += Time.Step;
             Time.frameCount++;
-            // As in Unity, a behaviour starts before its first FixedUpdate and physics step.
-            foreach (var b in Active().ToList())
-                if (Live(b) && !b.started) { b.started = true; Lifecycle.Call(b, "Start"); }
             var behaviours = Active().ToList();
-            // As in Unity, a behaviour's Start comes before its first FixedUpdate and physics message.
+            // As in Unity, a behaviour starts before its first FixedUpdate and physics message.
             foreach (var b in behaviours)
                 if (Live(b) && !b.started) { b.started = true; Lifecycle.Call(b, "Start"); }
             if (Time.timeScale > 0f)
