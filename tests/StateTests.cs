@@ -78,7 +78,7 @@ public class StateTests : Fresh
         Assert.Equal(gold, UserData.instance.gold);
         Assert.Equal(ballLevel, UserData.instance.currentBallLevel[1]);
         Assert.Equal(GameMain.instance.GetCompanyStr(UserData.instance.gold, UserData.instance.goldIndex), Text(Main + "_AssetsText"));
-        Assert.Single(GameMain.instance.worldRoot._CurrentBallList.Where(b => b != null));
+        Assert.Single(GameMain.instance.worldRoot._CurrentBallList, b => b != null);
         Assert.Empty(Errors);
     }
 
