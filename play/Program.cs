@@ -18,9 +18,11 @@ public static class Program
     const string Help = @"Commands:
   frames N             run N frames (60 a second of game time)
   show [PATH]          the active objects under PATH (all when none), with their texts and states
+                       (what a tap can hit shows the pixel to tap)
   click PATH           click a button (or whatever takes the pointer there)
   toggle PATH          turn a toggle on
-  tap X Y              touch the screen at pixel X Y for one frame (0 0 is the lower left)
+  tap X Y              tap the screen at pixel X Y (0 0 is the lower left): the finger is down
+                       one frame and lifts in the next
   key K                press key K for one frame
   send PATH METHOD [ARG]  call a method that the prefab wired in the Inspector
                        (a PATH with spaces goes in double quotes)
@@ -95,7 +97,7 @@ public static class Program
                 break;
             case "tap":
                 Input.Tap(new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)));
-                Player.Frame();
+                Player.Frames(2);
                 break;
             case "key":
                 Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
@@ -218,6 +220,10 @@ public static class Program
             case Button button: return button.interactable ? "[button]" : "[button, disabled]";
             case Toggle toggle: return toggle.isOn ? "[toggle on]" : "[toggle off]";
             case Slider slider: return "[slider " + slider.value.ToString("0.##", CultureInfo.InvariantCulture) + "]";
+            case Collider2D collider when collider.enabled && !collider.isTrigger && collider.gameObject.layer == 10:
+                // What a tap can hit, with the pixel to tap.
+                Vector3 pixel = Camera.main.WorldToScreenPoint(collider.transform.position);
+                return FormattableString.Invariant($"[tap {pixel.x:0} {pixel.y:0}]");
             default: return null;
         }
     }

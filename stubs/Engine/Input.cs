@@ -24,7 +24,7 @@ namespace UnityEngine
         static bool mouse;
 
         /// <summary>Touches the screen at a pixel for the next frame, with the mouse button down
-        /// there too, as a tap on a device does.</summary>
+        /// there too, as a tap on a device does; the finger lifts in the frame after (Ended).</summary>
         public static void Tap(Vector2 pixel)
         {
             touches.Add(new Touch { fingerId = touches.Count, position = pixel, phase = TouchPhase.Began });
@@ -36,11 +36,16 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
+            var lifted = touches.FindAll(t => t.phase == TouchPhase.Began).ConvertAll(t => new Touch { fingerId = t.fingerId, position = t.position, phase = TouchPhase.Ended });
+            Clear();
+            touches.AddRange(lifted);
+        }
+        internal static void Clear()
+        {
             touches.Clear();
             keys.Clear();
             mouse = false;
         }
-        internal static void Clear() { EndFrame(); }
 
         public static int touchCount { get { return touches.Count; } }
         public static Touch GetTouch(int index) { return touches[index]; }

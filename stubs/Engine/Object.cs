@@ -195,8 +195,15 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (var c in components) if (type.IsInstanceOfType(c)) return c;
-            if (lenient && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface) return AddComponent(type);
+            if (lenient && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && !OwnScriptElsewhere(type)) return AddComponent(type);
             return null;
+        }
+        /// <summary>True when type is one of the project's own and this object already has
+        /// another of the project's scripts: that script tells what the object is, so the
+        /// missing one is not added.</summary>
+        bool OwnScriptElsewhere(Type type)
+        {
+            return type.Assembly != Serialization.Engine && components.Any(c => c.GetType().Assembly != Serialization.Engine);
         }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return transform.GetComponentInChildren<T>(includeInactive); }
@@ -299,6 +306,13 @@ namespace UnityEngine
             }
         }
         public bool isActiveAndEnabled { get { return enabledValue && gameObject.activeInHierarchy; } }
+
+        /// <summary>A copy is enabled or disabled as its original is.</summary>
+        internal override void CopySerializedFrom(Component source, Dictionary<Object, Object> map)
+        {
+            base.CopySerializedFrom(source, map);
+            enabledValue = ((Behaviour)source).enabledValue;
+        }
     }
 
     public class MonoBehaviour : Behaviour

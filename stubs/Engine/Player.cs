@@ -1,7 +1,8 @@
 /*
  * Stand-in for the Unity player (not Unity's code): the frame loop and the messages it sends.
- * A frame is a fixed step of 1/60 s scaled by Time.timeScale: FixedUpdate and the 2D physics,
- * Start for the new behaviours, Update, the coroutines and Invoke timers, LateUpdate, then the
+ * A frame is a fixed step of 1/60 s scaled by Time.timeScale: Start for the behaviours made or
+ * activated since the last frame, FixedUpdate and the 2D physics, Start for those made there,
+ * Update, the coroutines and Invoke timers, LateUpdate, then the
  * end-of-frame work (WaitForEndOfFrame, Destroy). A message that throws is logged and the frame
  * goes on, as in Unity.
  */
@@ -82,6 +83,8 @@ namespace UnityEngine
             Time.unscaledTime += Time.Step;
             Time.frameCount++;
             var behaviours = Active().ToList();
+            foreach (var b in behaviours)
+                if (Live(b) && !b.started) { b.started = true; Lifecycle.Call(b, "Start"); }
             if (Time.timeScale > 0f)
             {
                 foreach (var b in behaviours) if (Live(b)) Lifecycle.Call(b, "FixedUpdate");

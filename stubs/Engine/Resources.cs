@@ -6,13 +6,15 @@
  *   else a blank placeholder prefab named after the path. Sprites, textures, audio clips and
  *   materials are blank placeholders named after the path.
  * - Objects that come from a prefab are lenient, as a stand-in for the missing prefab: Find makes
- *   a missing child, GetComponent adds a missing concrete component, and a component added there
+ *   a missing child, GetComponent adds a missing concrete component (one of the project's own
+ *   only to an object that has none of the project's scripts yet), and a component added there
  *   gets each null serialized field of an engine type filled with a blank placeholder.
  * A prefab description is JSON: {"name", "active", "tag", "layer", "position": [x,y,z],
  * "scale": [x,y,z], "size": [w,h], "components": {"Type": {"field": value}}, "children": [...]}.
  * A field that holds an object names a path inside the prefab ("" is its root; a missing child is
  * made), or an asset as "res:<path>"; other values are read as JSON into the field's type. A field
- * the description sets to null stays null.
+ * the description sets to null stays null. A second component of a type that the object already
+ * has is named with a suffix after a space ("CircleCollider2D 2").
  */
 using System;
 using System.Collections.Generic;
@@ -174,7 +176,7 @@ namespace UnityEngine
             if (spec["components"] is JObject comps)
                 foreach (var c in comps.Properties())
                 {
-                    Type type = FindType(c.Name) ?? throw new InvalidDataException("No component type " + c.Name);
+                    Type type = FindType(c.Name.Split(' ')[0]) ?? throw new InvalidDataException("No component type " + c.Name);
                     Component component = type == typeof(RectTransform) || type == typeof(Transform) ? go.transform : go.AddComponentUnfilled(type);
                     fields.Add((component, (JObject)c.Value));
                 }
