@@ -223,13 +223,13 @@ public class UIBossAwardPanel : MonoBehaviour
         else if (index == 2)
         {
             //添加2倍操作
+            // Same multiplier recovery as in the plain collect path. It runs before the ad is
+            // requested, so RandomMultiple is set whenever the ad's success callback calls
+            // GainAward.
+            mGameData.RandomMultiple = diamondCount / (Mathf.CeilToInt(UserData.instance.level / 10f) * 3);
             SDKSupervisorDemo._ins.ShowADS(ADType.AwardDouble, ADS2_FlyAniName.TwoGlod, () => { GainAward(index); }, () => { }, () => { });
             if (UserData.instance.BossClearanceLevel < UserData.instance.level)
                 UserData.instance.BossClearanceLevel = UserData.instance.level;
-            // Same multiplier recovery as in the plain collect path. It runs before the ad
-            // finishes, so RandomMultiple is already set when the ad's success callback calls
-            // GainAward.
-            mGameData.RandomMultiple = diamondCount / (Mathf.CeilToInt(UserData.instance.level / 10f) * 3);
             SDKSupervisorDemo.GADesignEvent(mGameData.buriedJsonData["bossreward_double_click_ads"]);
             SDKSupervisorDemo.GADesignEvent(mGameData.buriedJsonData["bossreward_double_click_behave"]);
         }
@@ -246,7 +246,7 @@ public class UIBossAwardPanel : MonoBehaviour
         _worldRoot.judgeLevel = -1;
         _worldRoot.CheckLevel();
 
-        GetGold(mGameData.RandomMultiple);
+        GetGold(mGameData.RandomMultiple * index);
 
         SDKSupervisorDemo._ins.OnButtonChange -= UpdateButton;
 
@@ -279,8 +279,9 @@ public class UIBossAwardPanel : MonoBehaviour
     }
     public void GetGold(int t)
     {
-        // This is the same formula ButtonExecutionEvent uses for the gift labels. Passing the
-        // matching multiplier t makes the granted gold equal the value that was shown.
+        // This is the same formula ButtonExecutionEvent uses for the gift labels. GainAward passes
+        // the picked gift's multiplier times its index, so Collect (1) grants the value that was
+        // shown and Double (2) twice that.
         float count = GameMain.instance.worldRoot.bossItem._StartHP * 0.5f * t;
         int index = GameMain.instance.worldRoot.bossItem._StartHPIndex;
         count = MathfExpand.AsForFloat(count, index);

@@ -1546,7 +1546,7 @@ public class WorldRoot : MonoBehaviour
         bool CurrentLevelCanFrozen = userdata.level > RetrunUnLockFrozenLevel();
         bool ProbabilityAppear = UnityEngine.Random.Range(0, 100) > 60 ? true : false;
 
-        return false;
+        return IshaveLifeSquare && CurrentLevelCanFrozen && ProbabilityAppear;
     }
     /// <summary>
     /// Frozen stars unlock after level 24 with no big ball. Otherwise they unlock at the needlevel
