@@ -36,6 +36,37 @@ public abstract class Fresh : IDisposable
         Program.Start();
     }
 
+    /// <summary>
+    /// Quits, which saves in the background, and starts again on the same save; the save is also
+    /// written at once, so that the background write cannot race the new start's read.
+    /// </summary>
+    protected void Restart()
+    {
+        Program.Run("quit");
+        UserData.instance.Save();
+        Player.Reset();
+        Start();
+    }
+
+    /// <summary>
+    /// What show prints after the path: a text without its quotes, or a button's state.
+    /// </summary>
+    protected static string Shown(string path)
+    {
+        string line = Program.Show(path).Split('\n')[0].TrimEnd('\r');
+        int at = line.IndexOf("  ");
+        return at < 0 ? "" : line.Substring(at + 2).Trim('"');
+    }
+
+    /// <summary>
+    /// Taps the screen pixel where a world position shows: 192 pixels a world unit, the camera at
+    /// the origin.
+    /// </summary>
+    protected static void Tap(Vector3 world)
+    {
+        Program.Run(FormattableString.Invariant($"tap {540f + world.x * 192f} {960f + world.y * 192f}"));
+    }
+
     public void Dispose()
     {
         Application.logMessageReceived -= Logged;

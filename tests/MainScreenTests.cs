@@ -30,24 +30,6 @@ public class MainScreenTests : Fresh
         return block._CurrentHP * Math.Pow(1000, block._CurrentHPIndex);
     }
 
-    /// <summary>
-    /// The text shown at a path (the first quoted text that show prints there).
-    /// </summary>
-    static string Shown(string path)
-    {
-        string line = Program.Show(path).Split('\n')[0];
-        return line.Substring(line.IndexOf('"') + 1).TrimEnd('\r', '"');
-    }
-
-    /// <summary>
-    /// Taps the screen pixel over a block: 192 pixels a world unit, the camera at the origin.
-    /// </summary>
-    static void Tap(BlockBody block)
-    {
-        Vector3 p = block.transform.position;
-        Program.Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", 540 + p.x * 192, 960 + p.y * 192));
-    }
-
     static int BulletsInFlight()
     {
         return BulletManager.instance.GetComponentsInChildren<Bullet>().Count(b => b.gameObject.activeSelf);
@@ -75,7 +57,7 @@ public class MainScreenTests : Fresh
         for (int i = 0; i < 600 && UserData.instance.level == 1; i++)
         {
             BlockBody block = Alive().FirstOrDefault();
-            if (block != null) Tap(block); else Player.Frame();
+            if (block != null) Tap(block.transform.position); else Player.Frame();
         }
         Player.Frames(60);
         Assert.Equal("lv.2", Shown(UIMain + "_LevelText"));
@@ -95,7 +77,7 @@ public class MainScreenTests : Fresh
         BlockBody block = Alive().OrderByDescending(b => b._CurrentHP).First();
         float hp = block._CurrentHP;
 
-        Tap(block);
+        Tap(block.transform.position);
 
         Assert.Equal(hp - tap, block._CurrentHP, 3);
         Assert.Equal((hp - tap).ToString("0"), block._HPText.text);
@@ -112,7 +94,7 @@ public class MainScreenTests : Fresh
         BlockBody block = Alive().OrderByDescending(b => b._CurrentHP).First();
         float hp = block._CurrentHP;
 
-        Tap(block);
+        Tap(block.transform.position);
 
         // What falls below 1 HP is destroyed.
         float left = hp - 6 * UserData.instance.currentBallDamage[0];

@@ -15,30 +15,9 @@ public class PanelTests : Fresh
 
     static int Videos { get { return SDKSupervisorDemo._ins.Events.Count(e => e == "video:watched"); } }
 
-    /// <summary>
-    /// What show prints after the path: a text without its quotes, or a button's state.
-    /// </summary>
-    static string Shown(string path)
-    {
-        string line = Program.Show(path).Split('\n')[0].TrimEnd('\r');
-        int at = line.IndexOf("  ");
-        return at < 0 ? "" : line.Substring(at + 2).Trim('"');
-    }
-
     static bool Enabled(string path)
     {
         return Shown(path) == "[button]";
-    }
-
-    /// <summary>
-    /// Quits, which saves, and starts again on the same save.
-    /// </summary>
-    void Restart()
-    {
-        Program.Run("quit");
-        User.Save();
-        Player.Reset();
-        Start();
     }
 
     [Fact]

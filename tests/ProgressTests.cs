@@ -20,7 +20,7 @@ public class ProgressTests : Fresh
     static double Gold { get { return User.gold * Math.Pow(1000, User.goldIndex); } }
 
     /// <summary>An amount of gold as the screen shows it.</summary>
-    static string Shown(double gold)
+    static string ShownGold(double gold)
     {
         float value = MathfExpand.AsForFloat((float)gold, 0);
         return GameMain.instance.GetCompanyStr(value, MathfExpand.MathfForIndex);
@@ -42,12 +42,6 @@ public class ProgressTests : Fresh
             Player.Frame();
         }
         return done();
-    }
-
-    /// <summary>Taps the screen where a world position shows.</summary>
-    static void Tap(Vector3 world)
-    {
-        Program.Run(FormattableString.Invariant($"tap {540f + world.x * 192f} {960f + world.y * 192f}"));
     }
 
     [Fact]
@@ -109,9 +103,9 @@ public class ProgressTests : Fresh
         Player.Frames(120);
         string gift = Program.Show(Main + "BossAwardPanel/GiftInfo/Gift2/Info/Text");
         double half = world.bossItem._StartHP * Math.Pow(1000, world.bossItem._StartHPIndex) / 2;
-        int multiple = new[] { 1, 2, 3 }.Single(m => gift.Contains("\"" + Shown(half * m) + "\""));
+        int multiple = new[] { 1, 2, 3 }.Single(m => gift.Contains("\"" + ShownGold(half * m) + "\""));
         Click(Main + "BossAwardPanel/GiftInfo/DoubleButton");
-        Assert.Contains("\"+" + Shown(half * multiple * 2) + "\"", Program.Show(Main + "_GoldTipsText"));
+        Assert.Contains("\"+" + ShownGold(half * multiple * 2) + "\"", Program.Show(Main + "_GoldTipsText"));
         Assert.True(Until(() => User.level == 46, 120));
         Assert.False(world._uiBossAwardPanel.gameObject.activeSelf);
         Assert.Empty(Errors);
@@ -141,7 +135,7 @@ public class ProgressTests : Fresh
         Click(BigBalls + "[0]/_ItemButton");
         Assert.Equal(2, User.currentBigBallLevel[0]);
         Assert.Contains("_ItemLevelText  \"Level2\"", Program.Show(BigBalls + "[0]"));
-        Assert.Contains("\"" + Shown(gold - Gold) + "\"", card);
+        Assert.Contains("\"" + ShownGold(gold - Gold) + "\"", card);
         Assert.Empty(Errors);
     }
 

@@ -34,21 +34,6 @@ public class StateTests : Fresh
         return saved;
     }
 
-    /// <summary>
-    /// The app is closed and opened again on the same save folder.
-    /// </summary>
-    void Restart()
-    {
-        Player.Reset();
-        Start();
-    }
-
-    string Text(string path)
-    {
-        string line = Program.Show(path).Split('\n')[0];
-        return line.Substring(line.IndexOf('"') + 1).TrimEnd('"', '\r');
-    }
-
     [Fact]
     public void UserDataCreatedOnAFirstStartSavedAndLoadedBack()
     {
@@ -77,7 +62,7 @@ public class StateTests : Fresh
         Restart();
         Assert.Equal(gold, UserData.instance.gold);
         Assert.Equal(ballLevel, UserData.instance.currentBallLevel[1]);
-        Assert.Equal(GameMain.instance.GetCompanyStr(UserData.instance.gold, UserData.instance.goldIndex), Text(Main + "_AssetsText"));
+        Assert.Equal(GameMain.instance.GetCompanyStr(UserData.instance.gold, UserData.instance.goldIndex), Shown(Main + "_AssetsText"));
         Assert.Single(GameMain.instance.worldRoot._CurrentBallList, b => b != null);
         Assert.Empty(Errors);
     }
@@ -95,19 +80,21 @@ public class StateTests : Fresh
         saved["version"] = DateTime.Now.AddHours(-1).ToString();
         File.WriteAllText(SaveFile, saved.ToString());
 
-        Restart();
+        // The app was ended in the background, as a phone ends it, and is opened again.
+        Player.Reset();
+        Start();
         const string Panel = "Canvas/UICollectMaskPanel/Tween/GoldCollectPanel/";
         Player.Frames(200);
         float earned = UserData.instance._TotalDamage;
         Assert.Equal(perSecond * 2f * 3.6f, earned, 1);
         Assert.Equal(1, UserData.instance._TotalDamageIndex);
-        Assert.Equal("Welcome back", Text(Panel + "WelcomeText"));
-        Assert.Equal(GameMain.instance.GetCompanyStr(earned, 1), Text(Panel + "GoldText"));
-        Assert.Equal("COLLECT", Text(Panel + "CollectButton/Text"));
-        Assert.Equal("Double", Text(Panel + "DoubleGoldButton/Text"));
+        Assert.Equal("Welcome back", Shown(Panel + "WelcomeText"));
+        Assert.Equal(GameMain.instance.GetCompanyStr(earned, 1), Shown(Panel + "GoldText"));
+        Assert.Equal("COLLECT", Shown(Panel + "CollectButton/Text"));
+        Assert.Equal("Double", Shown(Panel + "DoubleGoldButton/Text"));
 
         Program.Run("click " + Panel + "DoubleGoldButton");
-        Assert.Equal("X 5", Text(Panel + "DoubleGoldButton/Text"));
+        Assert.Equal("X 5", Shown(Panel + "DoubleGoldButton/Text"));
         Program.Run("click " + Panel + "DoubleGoldButton");
         Player.Frames(120);
         Assert.Null(GameObject.Find("Canvas/UICollectMaskPanel"));
@@ -136,16 +123,16 @@ public class StateTests : Fresh
         }
         Player.Frames(60);
         const string Panel = "Canvas/UIEvaluatePanel/Background/";
-        Assert.Equal("what do you think of our game?", Text("Canvas/UIEvaluatePanel/m_ContentText"));
+        Assert.Equal("what do you think of our game?", Shown("Canvas/UIEvaluatePanel/m_ContentText"));
         Program.Run("click " + Panel + "Stars/Star5");
         Assert.Equal(5, Enumerable.Range(1, 5).Count(i => GameObject.Find(Panel + "Stars/Star" + i + "/m_StarsMask") != null));
         Program.Run("click " + Panel + "ExtraObj/ContinueBut");
         Player.Frames(60);
-        Assert.Equal("20", Text("Canvas/UIAwardTip/gainCountText"));
+        Assert.Equal("20", Shown("Canvas/UIAwardTip/gainCountText"));
         Program.Run("click Canvas/UIAwardTip/collectionButton");
         Player.Frames(240);
         Assert.Equal(20, UserData.instance.gameGold);
-        Assert.Equal("20", Text(Main + "m_TopGameGoldText"));
+        Assert.Equal("20", Shown(Main + "m_TopGameGoldText"));
         Assert.True(UserData.instance.InGetEvaluat);
         Assert.Empty(Errors);
     }
@@ -160,13 +147,13 @@ public class StateTests : Fresh
         const string Panel = "Canvas/UIEvaluatePanel/Background/";
         Assert.Null(GameObject.Find(Panel + "SuggestPanel"));
         Program.Run("click " + Panel + "Stars/Star3");
-        Assert.Equal("Suggest", Text(Panel + "ExtraObj/ContinueBut/Text"));
+        Assert.Equal("Suggest", Shown(Panel + "ExtraObj/ContinueBut/Text"));
         Program.Run("click " + Panel + "ExtraObj/ContinueBut");
         Assert.Null(GameObject.Find(Panel + "ExtraObj"));
-        Assert.Equal("SEND", Text(Panel + "SuggestPanel/SendButton/Text"));
+        Assert.Equal("SEND", Shown(Panel + "SuggestPanel/SendButton/Text"));
         Program.Run("click " + Panel + "SuggestPanel/SendButton");
         Player.Frames(60);
-        Assert.Equal("10", Text("Canvas/UIAwardTip/gainCountText"));
+        Assert.Equal("10", Shown("Canvas/UIAwardTip/gainCountText"));
         Program.Run("click Canvas/UIAwardTip/collectionButton");
         Player.Frames(240);
         Assert.Equal(10, UserData.instance.gameGold);
@@ -189,13 +176,13 @@ public class StateTests : Fresh
         }
         Program.Run("toggle " + Tabs + "SettingToggle");
         const string Cards = Main + "BottomPanel/Content/SettingPanel/Scroll View/Viewport/Content/";
-        Assert.Equal(new[] { "静音", "隐私", "惯用手", "恢复购买" }, Enumerable.Range(0, 4).Select(i => Text(Cards + "SettingItem(Clone)[" + i + "]/_ItemNameText")));
+        Assert.Equal(new[] { "静音", "隐私", "惯用手", "恢复购买" }, Enumerable.Range(0, 4).Select(i => Shown(Cards + "SettingItem(Clone)[" + i + "]/_ItemNameText")));
         var played = GameObject.Find("GameSoundManager").GetComponents<AudioSource>()[0].Played;
 
         // Mute: the button's own click sounds, then silence while the sound is off.
         Program.Run("click " + Cards + "SettingItem(Clone)[0]/ItemButton");
         Assert.False(UserData.instance.audio);
-        Assert.Equal("开", Text(Cards + "SettingItem(Clone)[0]/ItemButton/Text"));
+        Assert.Equal("开", Shown(Cards + "SettingItem(Clone)[0]/ItemButton/Text"));
         Assert.Equal(new[] { "ClickDown", "ClickUp" }, played.Skip(played.Count - 2));
         int heard = played.Count;
         Program.Run("toggle " + Tabs + "GainToggle");
@@ -220,16 +207,16 @@ public class StateTests : Fresh
         Assert.Null(GameObject.Find("EUAgreement(Clone)"));
 
         // Hand: the shoot button moves to the other side.
-        Assert.Equal("左手", Text(Cards + "SettingItem(Clone)[2]/ItemButton/Text"));
+        Assert.Equal("左手", Shown(Cards + "SettingItem(Clone)[2]/ItemButton/Text"));
         Program.Run("click " + Cards + "SettingItem(Clone)[2]/ItemButton");
         Assert.False(UserData.instance.IsRight);
-        Assert.Equal("右手", Text(Cards + "SettingItem(Clone)[2]/ItemButton/Text"));
+        Assert.Equal("右手", Shown(Cards + "SettingItem(Clone)[2]/ItemButton/Text"));
         Assert.NotNull(GameObject.Find(Main + "LeftShootButton"));
         Assert.Null(GameObject.Find(Main + "RightShootButton"));
 
         // Restore purchases: the store finds nothing.
         Program.Run("click " + Cards + "SettingItem(Clone)[3]/ItemButton");
-        Assert.Equal("恢复", Text(Cards + "SettingItem(Clone)[3]/ItemButton/Text"));
+        Assert.Equal("恢复", Shown(Cards + "SettingItem(Clone)[3]/ItemButton/Text"));
         Assert.False(UserData.instance.removeADS);
         Assert.Empty(Errors);
     }
@@ -299,7 +286,7 @@ public class StateTests : Fresh
         Assert.Equal(150f, UserData.instance.tapXSixTime);
         Player.Frames(60 * 3 + 30);
         Assert.Equal(147f, UserData.instance.tapXSixTime);
-        Assert.Equal("02:27", Text(Main + "MindleBuff/AutoShootBuff/AutoShootTime"));
+        Assert.Equal("02:27", Shown(Main + "MindleBuff/AutoShootBuff/AutoShootTime"));
         Assert.NotNull(GameObject.Find(Main + "CenteerBG/GameBg/EdgeGlow"));
         Assert.Null(GameObject.Find(Main + "MindleBuff/PowerBuff"));
         Assert.Empty(Errors);
