@@ -154,16 +154,25 @@ public class PanelTests : Fresh
         Assert.Empty(Errors);
     }
 
-    [Fact]
-    public void BulletPowerBoostsDamageForGemsOrAVideoAndCountsDown()
+    /// <summary>
+    /// From a new game at level 11 (where the power button shows), buys a bullet power boost with
+    /// gems from its panel.
+    /// </summary>
+    void BuyPowerWithGems(int gems)
     {
         Start();
         Program.Run("click Canvas/UIMain/m_AddLevelButton");
         Restart();
-        User.gameGold = 5;
+        User.gameGold = gems;
         Program.Run("click Canvas/UIMain/PowerButton");
         Program.Run("frames 40");
         Program.Run("click " + Power + "DiamondButton");
+    }
+
+    [Fact]
+    public void BulletPowerBoostsDamageForGemsOrAVideoAndCountsDown()
+    {
+        BuyPowerWithGems(5);
         Program.Run("frames 60");
 
         Assert.Equal(0, User.gameGold);
@@ -187,13 +196,7 @@ public class PanelTests : Fresh
     [Fact]
     public void ABoostRunsOutWhenItsTimeDoesAcrossARestart()
     {
-        Start();
-        Program.Run("click Canvas/UIMain/m_AddLevelButton");
-        Restart();
-        User.gameGold = 10;
-        Program.Run("click Canvas/UIMain/PowerButton");
-        Program.Run("frames 40");
-        Program.Run("click " + Power + "DiamondButton");
+        BuyPowerWithGems(10);
         Program.Run("click " + Power + "CloseButton");
 
         // Back 110 seconds later, with 10 of the 120 left.
