@@ -18,16 +18,15 @@ public static class Program
     const string Help = @"Commands:
   frames N             run N frames (60 a second of game time)
   show [PATH]          the active objects under PATH (all when none), with their texts and states
-                       (what a tap can hit shows the pixel to tap)
+                       (what a tap can hit shows the pixel to tap, the object at PATH its pixel)
   click PATH           click a button (or whatever takes the pointer there)
+  hold PATH N          press PATH for N frames, then release, which clicks it
   toggle PATH          turn a toggle on
   tap X Y              tap the screen at pixel X Y (0 0 is the lower left): the finger is down
                        one frame and lifts in the next
   key K                press key K for one frame
-  send PATH METHOD [ARG]  call a method that the prefab wired in the Inspector
-                       (a PATH with spaces goes in double quotes)
   pause, resume        the app goes to the background, or comes back
-  quit                 save and end
+  quit                 go to the background, as a phone does, then end
   help                 this list";
 
     public static int Main()
@@ -48,7 +47,10 @@ public static class Program
                 Console.WriteLine("error: " + e.Message);
             }
         }
-        Application.Quit();
+        if (!Player.Quitting)
+        {
+            Run("quit");
+        }
         return 0;
     }
 
@@ -67,10 +69,10 @@ public static class Program
 
     public static void Run(string line)
     {
-        // A path may hold spaces: show, click and toggle take the rest of the line, and send
-        // takes a path in double quotes.
-        string[] words = System.Text.RegularExpressions.Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value.Trim('"')).ToArray();
-        string rest = words.Length > 1 ? line.Substring(line.IndexOf(' ') + 1).Trim().Trim('"') : null;
+        // A path may hold spaces: show, click and toggle take the rest of the line, and hold all
+        // but its last word.
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        string rest = words.Length > 1 ? line.Substring(line.IndexOf(' ') + 1).Trim() : null;
         if (words.Length == 0)
         {
             return;
@@ -85,6 +87,13 @@ public static class Program
                 break;
             case "click":
                 EventSystem.Click(Find(rest));
+                Player.Frame();
+                break;
+            case "hold":
+                GameObject held = Find(rest.Substring(0, rest.LastIndexOf(' ')));
+                EventSystem.Down(held);
+                Player.Frames(int.Parse(words[words.Length - 1]));
+                EventSystem.Up(held);
                 Player.Frame();
                 break;
             case "toggle":
@@ -103,10 +112,6 @@ public static class Program
                 Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
                 Player.Frame();
                 break;
-            case "send":
-                Find(words[1]).SendMessage(words[2], words.Length > 3 ? Argument(words[3]) : null);
-                Player.Frame();
-                break;
             case "pause":
                 Player.Pause(true);
                 break;
@@ -114,6 +119,7 @@ public static class Program
                 Player.Pause(false);
                 break;
             case "quit":
+                Player.Pause(true);
                 Application.Quit();
                 break;
             case "help":
@@ -123,15 +129,6 @@ public static class Program
                 Console.WriteLine("unknown command: " + words[0] + " (help lists them)");
                 break;
         }
-    }
-
-    static object Argument(string word)
-    {
-        int i;
-        float f;
-        if (int.TryParse(word, out i)) return i;
-        if (float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
-        return word;
     }
 
     /// <summary>
@@ -162,7 +159,8 @@ public static class Program
     }
 
     /// <summary>
-    /// The active objects under a path, one a line with their full path, texts and states.
+    /// The active objects under a path, one a line with their full path, texts and states; the
+    /// object at the path also shows its pixel on the screen.
     /// </summary>
     public static string Show(string path)
     {
@@ -170,7 +168,7 @@ public static class Program
         var roots = path == null ? SceneManager.GetActiveScene().GetRootGameObjects() : new[] { Find(path) };
         foreach (GameObject root in roots)
         {
-            Show(root.transform, Path(root.transform), sb);
+            Show(root.transform, Path(root.transform), sb, path != null);
         }
         return sb.ToString();
     }
@@ -180,7 +178,7 @@ public static class Program
         return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
     }
 
-    static void Show(Transform t, string path, StringBuilder sb)
+    static void Show(Transform t, string path, StringBuilder sb, bool pixel = false)
     {
         if (!t.gameObject.activeSelf)
         {
@@ -194,6 +192,10 @@ public static class Program
             {
                 sb.Append("  ").Append(state);
             }
+        }
+        if (pixel)
+        {
+            sb.Append("  ").Append(Pixel("pixel", t.position));
         }
         sb.AppendLine();
         var seen = new System.Collections.Generic.Dictionary<string, int>();
@@ -220,11 +222,19 @@ public static class Program
             case Button button: return button.interactable ? "[button]" : "[button, disabled]";
             case Toggle toggle: return toggle.isOn ? "[toggle on]" : "[toggle off]";
             case Slider slider: return "[slider " + slider.value.ToString("0.##", CultureInfo.InvariantCulture) + "]";
-            case Collider2D collider when collider.enabled && !collider.isTrigger && collider.gameObject.layer == 10:
-                // What a tap can hit, with the pixel to tap.
-                Vector3 pixel = Camera.main.WorldToScreenPoint(collider.transform.position);
-                return FormattableString.Invariant($"[tap {pixel.x:0} {pixel.y:0}]");
+            case Image image when image.type == Image.Type.Filled: return "[fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) + "]";
+            // What a tap can hit, with the pixel to tap.
+            case Collider2D collider when collider.enabled && !collider.isTrigger && collider.gameObject.layer == 10: return Pixel("tap", collider.transform.position);
             default: return null;
         }
+    }
+
+    /// <summary>
+    /// Where a world position shows on the screen, in pixels from the lower left.
+    /// </summary>
+    static string Pixel(string label, Vector3 world)
+    {
+        Vector3 pixel = Camera.main.WorldToScreenPoint(world);
+        return FormattableString.Invariant($"[{label} {pixel.x:0} {pixel.y:0}]");
     }
 }

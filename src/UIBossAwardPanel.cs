@@ -204,15 +204,14 @@ public class UIBossAwardPanel : MonoBehaviour
     {
         if (index == 1)
         {
-            // Below level 18 the plain collect skips the interstitial ad and the analytics. It
-            // also leaves RandomMultiple untouched, so GetGold uses whatever value it held before.
+            // Below level 18 the plain collect skips the interstitial ad and the analytics.
+            // Dividing by the same base gets back the gift multiplier, so RandomMultiple is 1,
+            // 2 or 3 when GetGold runs. The base is never zero, because level / 10f is ceiled
+            // and then multiplied by 3.
+            mGameData.RandomMultiple = diamondCount / (Mathf.CeilToInt(UserData.instance.level / 10f) * 3);
             if (UserData.instance.level >= 18)
             {
                 SDKSupervisorDemo._ins.ShowADS(ADType.AwardAppear, ADS2_FlyAniName.TwoGlod, () => { }, () => { }, () => { });
-                // Dividing by the same base gets back the gift multiplier, so RandomMultiple is 1,
-                // 2 or 3 when GetGold runs. The base is never zero, because level / 10f is ceiled
-                // and then multiplied by 3.
-                mGameData.RandomMultiple = diamondCount / (Mathf.CeilToInt(UserData.instance.level / 10f) * 3);
                 SDKSupervisorDemo.GADesignEvent(mGameData.buriedJsonData["bossreward_collect_click_ads"]);
                 SDKSupervisorDemo.GADesignEvent(mGameData.buriedJsonData["bossreward_collect_click_behave"]);
             }
@@ -223,13 +222,13 @@ public class UIBossAwardPanel : MonoBehaviour
         else if (index == 2)
         {
             //添加2倍操作
-            // Same multiplier recovery as in the plain collect path. It runs before the ad is
-            // requested, so RandomMultiple is set whenever the ad's success callback calls
-            // GainAward.
-            mGameData.RandomMultiple = diamondCount / (Mathf.CeilToInt(UserData.instance.level / 10f) * 3);
             SDKSupervisorDemo._ins.ShowADS(ADType.AwardDouble, ADS2_FlyAniName.TwoGlod, () => { GainAward(index); }, () => { }, () => { });
             if (UserData.instance.BossClearanceLevel < UserData.instance.level)
                 UserData.instance.BossClearanceLevel = UserData.instance.level;
+            // Same multiplier recovery as in the plain collect path. It runs before the ad
+            // finishes, so RandomMultiple is already set when the ad's success callback calls
+            // GainAward.
+            mGameData.RandomMultiple = diamondCount / (Mathf.CeilToInt(UserData.instance.level / 10f) * 3);
             SDKSupervisorDemo.GADesignEvent(mGameData.buriedJsonData["bossreward_double_click_ads"]);
             SDKSupervisorDemo.GADesignEvent(mGameData.buriedJsonData["bossreward_double_click_behave"]);
         }

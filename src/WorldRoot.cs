@@ -531,6 +531,9 @@ public class WorldRoot : MonoBehaviour
         // alive.
         if (judgeLevel == 0 ? (bossItem._IsDie) : (!HaveLifeSquare()))
         {
+            // A boss level is marked by isBoss, or by judgeLevel where the level gives no reward
+            // and isBoss was cleared above.
+            bool bossBeaten = isBoss || judgeLevel == 0;
             SDKSupervisorDemo._ins.RequireInterials();
             RequireBlockSprite();
             // Setting -1 tells UpdateAndShowBossObj to build fresh boss HP rather than restore
@@ -544,6 +547,16 @@ public class WorldRoot : MonoBehaviour
             Umeng.GA.FinishLevel(levelTag);
             userdata.levelTime = 0;
             userdata.level++;
+            // The achievements of the level reached and of the bosses beaten.
+            userdata.PlayerAchieveDataList[0].AddCounter(2, userdata.level);
+            if (bossBeaten)
+            {
+                userdata.PlayerAchieveDataList[3].AddCounter();
+            }
+            if (userdata.PlayerAchieveDataList[0].MissionComplete() || userdata.PlayerAchieveDataList[3].MissionComplete())
+            {
+                uimain.SwitchGiftLight(true);
+            }
             SDKSupervisorDemo._ins.logEvent(userdata.level);
             uimain.OpenSkillButton();
             uimain.ShowLevelGlow();

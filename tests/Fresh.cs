@@ -49,13 +49,13 @@ public abstract class Fresh : IDisposable
     }
 
     /// <summary>
-    /// What show prints after the path: a text without its quotes, or a button's state.
+    /// What show prints after the path and before the pixel: a text without its quotes, or a
+    /// button's state.
     /// </summary>
     protected static string Shown(string path)
     {
-        string line = Program.Show(path).Split('\n')[0].TrimEnd('\r');
-        int at = line.IndexOf("  ");
-        return at < 0 ? "" : line.Substring(at + 2).Trim('"');
+        string[] parts = Program.Show(path).Split('\n')[0].TrimEnd('\r').Split("  ");
+        return parts.Length < 3 ? "" : parts[1].Trim('"');
     }
 
     /// <summary>

@@ -70,6 +70,20 @@ public class MainScreenTests : Fresh
     }
 
     [Fact]
+    public void TheLevelBarAndTheAmmoGaugeShowTheirFill()
+    {
+        Start();
+        Program.Run("click " + BallItem + "[1]/_ItemButton");
+        Player.Frames(300);
+        Assert.Matches(@"\[fill 0\.\d+\]", Program.Show(UIMain + "_sliderImage"));
+
+        Program.Run("click " + ShootButton);
+
+        Assert.Contains("BulletRatio  [fill 0.95]", Program.Show(UIMain + "RightShootButton"));
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
     public void TappingABlockTakesTheTapDamage()
     {
         Start();

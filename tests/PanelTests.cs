@@ -255,4 +255,26 @@ public class PanelTests : Fresh
         Assert.False(GameMain.instance.uiMain.m_GifeLight.activeSelf);
         Assert.Empty(Errors);
     }
+
+    [Fact]
+    public void ALevelClearedPastABossCountsTheLevelReachedAndTheBossBeaten()
+    {
+        Start();
+        User.level = 20;
+        Restart();
+        Program.Run("frames 90");
+        Program.Run("toggle Canvas/UIMain/BossAwardPanel/GiftInfo/Gift1");
+        Program.Run("frames 120");
+        Program.Run("click Canvas/UIMain/BossAwardPanel/GiftInfo/SureButton");
+        Program.Run("frames 120");
+        Assert.Equal(21, User.level);
+        Assert.True(GameMain.instance.uiMain.m_GifeLight.activeSelf);
+
+        Program.Run("click Canvas/UIMain/giftButton");
+        Program.Run("frames 2");
+        Assert.Equal("Reach Level", Shown(Rows + "[0]/Achieve_Title"));
+        Assert.Equal("5/5", Shown(Rows + "[0]/Achieve_Explain"));
+        Assert.Equal("1/1", Shown(Rows + "[3]/Achieve_Explain"));
+        Assert.Empty(Errors);
+    }
 }

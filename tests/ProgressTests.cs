@@ -45,7 +45,7 @@ public class ProgressTests : Fresh
     }
 
     [Fact]
-    public void BuyingAndUpgradingABallSpendsGoldAndAnUnaffordableUpgradeOffersFiveLevelsForAVideo()
+    public void BuyingAndHoldingABallRowSpendsGoldAndAnUnaffordableUpgradeOffersFiveLevelsForAVideo()
     {
         Start();
         Click(Main + "m_AddGoldButton", 2);
@@ -55,7 +55,8 @@ public class ProgressTests : Fresh
         Assert.Contains("WorldRoot/BallList/BallBody(Clone)[1]", Program.Show("WorldRoot/BallList"));
         Assert.Equal(800, Gold, 3);
 
-        Click(Balls + "[2]/_ItemButton", 2);
+        // Held for a second, the row buys a level every 0.2 s after the first 0.5 s.
+        Program.Run("hold " + Balls + "[2]/_ItemButton 60");
         Player.Frames(2);
         string row = Program.Show(Balls + "[2]");
         Assert.Contains("_ItemLevelText  \"Level3\"", row);
@@ -65,8 +66,7 @@ public class ProgressTests : Fresh
         Assert.Equal(107, Gold, 3);
         Assert.True(User.currentBallDamage[2] > 6f);
 
-        // The release after a press arms the video; the next click watches it.
-        Program.Run("send \"" + Balls + "[2]\" EventTirggerPointUp");
+        // The release after the row turned to the video armed it; the next click watches it.
         Player.Frames(10);
         Click(Balls + "[2]/_ItemButton");
         Assert.Contains("_ItemLevelText  \"Level8\"", Program.Show(Balls + "[2]"));
@@ -106,8 +106,28 @@ public class ProgressTests : Fresh
         int multiple = new[] { 1, 2, 3 }.Single(m => gift.Contains("\"" + ShownGold(half * m) + "\""));
         Click(Main + "BossAwardPanel/GiftInfo/DoubleButton");
         Assert.Contains("\"+" + ShownGold(half * multiple * 2) + "\"", Program.Show(Main + "_GoldTipsText"));
-        Assert.True(Until(() => User.level == 46, 120));
-        Assert.False(world._uiBossAwardPanel.gameObject.activeSelf);
+        Assert.True(Until(() => !world._uiBossAwardPanel.gameObject.activeSelf, 120));
+        Assert.Equal(46, User.level);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void TheLevel10BossRewardsCollectPaysThePickedGift()
+    {
+        Start();
+        User.level = 10;
+        Restart();
+        WorldRoot world = GameMain.instance.worldRoot;
+        Assert.True(Until(() => world._uiBossAwardPanel.gameObject.activeSelf, 120));
+        Program.Run("toggle " + Main + "BossAwardPanel/GiftInfo/Gift3");
+        Player.Frames(120);
+        string gift = Shown(Main + "BossAwardPanel/GiftInfo/Gift3/Info/Text");
+
+        Click(Main + "BossAwardPanel/GiftInfo/SureButton");
+        Player.Frames(120);
+
+        Assert.Equal(gift, ShownGold(Gold));
+        Assert.Equal(11, User.level);
         Assert.Empty(Errors);
     }
 
@@ -140,7 +160,7 @@ public class ProgressTests : Fresh
     }
 
     [Fact]
-    public void TheBonusDiamondAndTheBonusSquareOpenTheRandomRewardThatPaysOnceOrDouble()
+    public void TheBonusDiamondOpensTheRandomRewardThatPaysOnceOrDoubleAndComesBackAfterIt()
     {
         Start();
         Click(Main + "m_AddLevelButton");
@@ -153,16 +173,10 @@ public class ProgressTests : Fresh
         Assert.Equal(5, User.gameGold);
         Assert.DoesNotContain(Reward, Program.Show("Canvas"));
 
-        // The square may lie partly under a block; the player taps around its edge.
-        Program.Run("send WorldRoot ShowBounsSquare");
+        // The main screen is back, and so is the diamond.
+        Assert.True(Until(() => Program.Show(Main + "BounsReward").Contains("DiamandReward"), 600));
+        Click(Main + "BounsReward/DiamandReward");
         Player.Frames(30);
-        Transform square = GameMain.instance.worldRoot.m_BounsSuqare;
-        for (int i = 0; i < 8 && square.gameObject.activeSelf; i++)
-        {
-            Tap(square.position + Quaternion.Euler(0f, 0f, i * 45f) * Vector3.right * 0.35f);
-            Player.Frames(10);
-        }
-        Assert.False(square.gameObject.activeSelf);
         Click(Reward + "/m_PlayDoubleButton");
         Player.Frames(120);
         Assert.Equal(15, User.gameGold);

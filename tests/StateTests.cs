@@ -68,6 +68,20 @@ public class StateTests : Fresh
     }
 
     [Fact]
+    public void QuitGoesToTheBackgroundFirstSoTheNextStartKnowsTheTimeAway()
+    {
+        Start();
+        Program.Run("click " + Balls + "BallItem(Clone)[1]/_ItemButton");
+        Player.Frames(300);
+
+        Program.Run("quit");
+
+        JObject saved = Saved(s => s["_TotalDamage"].Value<float>() > 0f);
+        Assert.False(saved["firstGame"].Value<bool>());
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
     public void AfterAnHourAwayTheCollectPanelOffersTheEarningsCollectDoubleThenX5()
     {
         Start();
@@ -191,19 +205,20 @@ public class StateTests : Fresh
         Assert.Equal(heard, played.Count);
         Assert.True(UserData.instance.audio);
 
-        // Privacy: the agreement and the buttons wired to it.
+        // Privacy: the agreement and its buttons.
         Program.Run("click " + Cards + "SettingItem(Clone)[1]/ItemButton");
         Assert.Contains("EUAgreement(Clone)/MainPanel", Program.Show("EUAgreement(Clone)"));
-        Program.Run("send EUAgreement(Clone) Close");
+        Program.Run("click EUAgreement(Clone)/MainPanel/CloseBut");
         Assert.Contains("EUAgreement(Clone)/ContinuePanel/AgreeBut", Program.Show("EUAgreement(Clone)"));
         Assert.DoesNotContain("MainPanel", Program.Show("EUAgreement(Clone)"));
-        Program.Run("send EUAgreement(Clone) Agree");
-        Program.Run("send EUAgreement(Clone)/SecretUI showStart");
-        Assert.Contains("SecretUI/StartUI/askbg/msg1", Program.Show("EUAgreement(Clone)"));
-        Program.Run("send EUAgreement(Clone)/SecretUI clickBtn 0");
+        Program.Run("click EUAgreement(Clone)/ContinuePanel/AgreeBut");
+        Program.Run("click EUAgreement(Clone)/MainPanel/SecretBut");
+        Program.Run("click EUAgreement(Clone)/SecretUI/StartUI/askbg/readBtn");
+        Assert.Contains("SecretUI/StartUI/askbg/msg2", Program.Show("EUAgreement(Clone)"));
+        Program.Run("click EUAgreement(Clone)/SecretUI/StartUI/askbg/agreeBtn");
         Assert.Equal(1, PlayerPrefs.GetInt("secretAgree"));
         Assert.DoesNotContain("SecretUI", Program.Show("EUAgreement(Clone)"));
-        Program.Run("send EUAgreement(Clone) Continue");
+        Program.Run("click EUAgreement(Clone)/MainPanel/ContinueBut");
         Assert.Null(GameObject.Find("EUAgreement(Clone)"));
 
         // Hand: the shoot button moves to the other side.
@@ -244,6 +259,9 @@ public class StateTests : Fresh
         Assert.All(guide.fingerChilds, c => Assert.Equal(0f, c.color.a));
         UserData.instance.gold = 200f;
         points(3, "_CollectButton");
+        // show puts the finger at the collect button's pixel.
+        Func<string, string> pixel = path => Program.Show(path).Split('\n')[0].Split("  ").Last().Trim();
+        Assert.Equal(pixel(Main + "_CollectButton"), pixel("WorldRoot/Finger(Clone)"));
         Program.Run("click " + Main + "_CollectButton");
         points(4, "_ItemButton");
         Assert.Same(guide._circleGuidanceController.Target[4], GameMain.instance.uiMain._NewUIBottomPanels[1]._NewBallItemList[2].ButtonImage);

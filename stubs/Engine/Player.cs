@@ -1,9 +1,9 @@
 /*
  * Stand-in for the Unity player (not Unity's code): the frame loop and the messages it sends.
- * A frame is a fixed step of 1/60 s scaled by Time.timeScale: Start for the new behaviours,
- * FixedUpdate and the 2D physics, Start for those made there, Update, the coroutines and Invoke
- * timers, LateUpdate, then the end-of-frame work (WaitForEndOfFrame, Destroy). A message that
- * throws is logged and the frame goes on, as in Unity.
+ * A frame is a fixed step of 1/60 s scaled by Time.timeScale: what was queued for it (NextFrame),
+ * Start for the new behaviours, FixedUpdate and the 2D physics, Start for those made there,
+ * Update, the coroutines and Invoke timers, LateUpdate, then the end-of-frame work
+ * (WaitForEndOfFrame, Destroy). A message that throws is logged and the frame goes on, as in Unity.
  */
 using System;
 using System.Collections;
@@ -47,6 +47,11 @@ namespace UnityEngine
         }
         internal static void EndOfFrame(Action action) { endOfFrame.Add(action); }
 
+        static List<Action> nextFrame = new List<Action>();
+        /// <summary>Runs an action at the start of the next frame, as a service that answers later
+        /// does.</summary>
+        public static void NextFrame(Action action) { nextFrame.Add(action); }
+
         /// <summary>Forgets every object and timer and resets the clock and the static state of
         /// the stand-in, as a fresh start of the player does.</summary>
         public static void Reset()
@@ -55,6 +60,7 @@ namespace UnityEngine
             GameObject.Roots.Clear();
             timers.Clear();
             endOfFrame.Clear();
+            nextFrame.Clear();
             Time.time = Time.unscaledTime = 0f;
             Time.frameCount = 0;
             Time.timeScale = 1f;
@@ -78,6 +84,9 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.unscaledTime += Time.Step;
             Time.frameCount++;
+            var answers = nextFrame;
+            nextFrame = new List<Action>();
+            foreach (var a in answers) Lifecycle.Guard(a);
             var behaviours = Active().ToList();
             // As in Unity, a behaviour starts before its first FixedUpdate and physics message.
             foreach (var b in behaviours)

@@ -14,7 +14,9 @@
  * A field that holds an object names a path inside the prefab ("" is its root; a missing child is
  * made), or an asset as "res:<path>"; other values are read as JSON into the field's type. A field
  * the description sets to null stays null. A second component of a type that the object already
- * has is named with a suffix after a space ("CircleCollider2D 2").
+ * has is named with a suffix after a space ("CircleCollider2D 2"). An event (a button's onClick, an
+ * EventTrigger's pointerDown and pointerUp) takes the calls that the Inspector wired to it:
+ * [{"target": path, "method": name, "arg": value}], a public method of a component at the path.
  */
 using System;
 using System.Collections.Generic;
@@ -209,6 +211,18 @@ namespace UnityEngine
                 var list = (System.Collections.IList)Activator.CreateInstance(type);
                 foreach (var x in (JArray)token) list.Add(Value(type.GetGenericArguments()[0], x, root));
                 return list;
+            }
+            if (typeof(Events.UnityEventBase).IsAssignableFrom(type))
+            {
+                var events = (Events.UnityEventBase)Activator.CreateInstance(type);
+                foreach (JObject call in (JArray)token)
+                {
+                    var target = root.transform.Find((string)call["target"]).GetComponents<MonoBehaviour>()
+                        .Select(b => (b, method: b.GetType().GetMethod((string)call["method"]))).First(x => x.method != null);
+                    ParameterInfo[] parameters = target.method.GetParameters();
+                    events.persistent.Add((target.b, target.method, parameters.Length == 0 ? null : new[] { call["arg"].ToObject(parameters[0].ParameterType) }));
+                }
+                return events;
             }
             if (typeof(Object).IsAssignableFrom(type))
             {

@@ -35,7 +35,7 @@ namespace UnityEngine
 
         static bool EngineState(FieldInfo f)
         {
-            return !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType) && !typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType)
+            return !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType)
                 && !f.IsDefined(typeof(NonSerializedAttribute)) && !(f.FieldType.IsGenericType && !IsList(f.FieldType));
         }
 
@@ -71,6 +71,11 @@ namespace UnityEngine
                     var array = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++) array.SetValue(Copy(a.GetValue(i), map), i);
                     return array;
+                case Events.UnityEventBase e:
+                    // The calls wired in the prefab, not the listeners added in code.
+                    var events = (Events.UnityEventBase)Activator.CreateInstance(e.GetType());
+                    events.persistent = e.persistent.Select(c => ((Object)Copy(c.target, map), c.method, c.args)).ToList();
+                    return events;
                 case IList l when IsList(value.GetType()):
                     var list = (IList)Activator.CreateInstance(value.GetType());
                     foreach (var item in l) list.Add(Copy(item, map));

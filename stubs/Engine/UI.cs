@@ -3,11 +3,14 @@
  * not Unity's code). The widgets hold their values and nothing is drawn. A click reaches a button
  * through the pointer handlers, as the event system sends them: onClick runs when the button is
  * active and interactable. A toggle fires onValueChanged when isOn changes, and a ToggleGroup
- * turns the other toggles off.
+ * turns the other toggles off. An event also runs the calls that a prefab description wired to it,
+ * as the Inspector's persistent calls do, and an EventTrigger runs those wired to the pointer going
+ * down and coming up.
  */
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.Events
@@ -15,14 +18,21 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public abstract class UnityEventBase { }
+    public abstract class UnityEventBase
+    {
+        /// <summary>The calls wired in the prefab: a method of a component, with its argument.
+        /// They run before the listeners added in code, and a copy of the prefab points them at
+        /// the copied components.</summary>
+        internal List<(Object target, MethodInfo method, object[] args)> persistent = new List<(Object, MethodInfo, object[])>();
+        protected void InvokePersistent() { foreach (var (target, method, args) in persistent.ToArray()) method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null); }
+    }
 
     public class UnityEvent : UnityEventBase
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
         public void RemoveAllListeners() { calls.Clear(); }
-        public void Invoke() { foreach (var c in calls.ToArray()) c(); }
+        public void Invoke() { InvokePersistent(); foreach (var c in calls.ToArray()) c(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
@@ -30,7 +40,7 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
         public void RemoveAllListeners() { calls.Clear(); }
-        public void Invoke(T0 arg0) { foreach (var c in calls.ToArray()) c(arg0); }
+        public void Invoke(T0 arg0) { InvokePersistent(); foreach (var c in calls.ToArray()) c(arg0); }
     }
 }
 
@@ -54,7 +64,7 @@ namespace UnityEngine.EventSystems
         void Awake() { current = this; }
         void OnEnable() { current = this; }
 
-        /// <summary>The object the pointer went down on last, until the frame ends.</summary>
+        /// <summary>The object the pointer is down on, until it comes up.</summary>
         internal static GameObject Pressed;
 
         /// <summary>True while a pointer presses a UI object this frame: the player's clicks on
@@ -66,14 +76,36 @@ namespace UnityEngine.EventSystems
         /// does: down, up, then click, each to the handlers on that object.</summary>
         public static void Click(GameObject target)
         {
-            var data = new PointerEventData { pointerPress = target };
+            Down(target);
+            Up(target);
+        }
+
+        /// <summary>The pointer goes down on an object and stays there until Up.</summary>
+        public static void Down(GameObject target)
+        {
             Pressed = target;
-            foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+            foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData { pointerPress = target });
+        }
+
+        /// <summary>The pointer comes up on the object it went down on, which clicks it, and leaves.</summary>
+        public static void Up(GameObject target)
+        {
+            var data = new PointerEventData { pointerPress = target };
             foreach (var h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
             foreach (var h in target.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
             foreach (var h in target.GetComponents<IPointerExitHandler>()) h.OnPointerExit(data);
             Pressed = null;
         }
+    }
+
+    /// <summary>Runs what the prefab wired to the pointer going down and coming up on its object.</summary>
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+    {
+        public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
+        public TriggerEvent pointerDown = new TriggerEvent();
+        public TriggerEvent pointerUp = new TriggerEvent();
+        public void OnPointerDown(PointerEventData eventData) { pointerDown.Invoke(eventData); }
+        public void OnPointerUp(PointerEventData eventData) { pointerUp.Invoke(eventData); }
     }
 }
 

@@ -2,8 +2,8 @@
  * Stand-in for the ad and analytics SDK wrapper (SDKSupervisorDemo, ADType, ADS2_FlyAniName; not
  * its code), with only what the game calls. It compiles into the game assembly, as it sets
  * mGameData. A banner, an interstitial and a rewarded video are always loaded, and ShowADS runs
- * its success callback at once, as if the ad was watched. The environment variable ADS_STANDIN
- * changes that:
+ * its success callback on the next frame, as when the ad has been watched. The environment
+ * variable ADS_STANDIN changes that (the callback also comes on the next frame):
  *   ADS_STANDIN=noad  no ad loads: HasVideoADS and HasScreenADS are false, RequireBanner loads no
  *                     banner, and ShowADS runs its no-ad callback (the third).
  *   ADS_STANDIN=fail  the ads load but each one fails as it plays: ShowADS runs its skip/failure
@@ -78,9 +78,10 @@ public class SDKSupervisorDemo
     }
 
     /// <summary>
-    /// Plays an ad of the given ADType. Watched, it leaves flyAniName in
-    /// mGameData.currentAdsState (the multiple of a gold reward, read by NewCollectMask) and runs
-    /// onSuccess; failed or skipped it runs onSkip; with no ad loaded it runs onNoAd.
+    /// Plays an ad of the given ADType; it answers on the next frame. Watched, it leaves
+    /// flyAniName in mGameData.currentAdsState (the multiple of a gold reward, read by
+    /// NewCollectMask) and runs onSuccess; failed or skipped it runs onSkip; with no ad loaded it
+    /// runs onNoAd.
     /// </summary>
     public void ShowADS(int adType, int flyAniName, Action onSuccess, Action onSkip, Action onNoAd)
     {
@@ -88,18 +89,21 @@ public class SDKSupervisorDemo
         if (Setting == "noad")
         {
             Events.Add(kind + ":noad");
-            onNoAd();
+            UnityEngine.Player.NextFrame(onNoAd);
             return;
         }
         if (Setting == "fail")
         {
             Events.Add(kind + ":skipped");
-            onSkip();
+            UnityEngine.Player.NextFrame(onSkip);
             return;
         }
         Events.Add(kind + ":watched");
-        mGameData.currentAdsState = flyAniName.ToString();
-        onSuccess();
+        UnityEngine.Player.NextFrame(() =>
+        {
+            mGameData.currentAdsState = flyAniName.ToString();
+            onSuccess();
+        });
     }
 
     /// <summary>Seconds to wait before a video is offered; none here.</summary>

@@ -32,9 +32,13 @@ namespace CommonWorkFlow.UIBase
             return view;
         }
 
+        /// <summary>
+        /// The main screen is back, so the bonus pickups that opening a panel held back come again.
+        /// </summary>
         public void CloseCurrentPanel()
         {
             WindowSwitch.instance.CloseCurrentWindow();
+            GameMain.instance.uiMain.IsShowBouns = true;
         }
     }
 }
