@@ -21,8 +21,8 @@ public class BulletManager : MonoBehaviour
     /// Seconds between auto-fire shots.
     /// </summary>
     public float AutoInterval = 0.25f;
-    public Bullet m_BulletPrefab;
-    public Bullet m_BigBulletPrefab;
+    private Bullet m_BulletPrefab;
+    private Bullet m_BigBulletPrefab;
 
     private float bulletCount;
     private int shotFrame = -1;
@@ -37,14 +37,8 @@ public class BulletManager : MonoBehaviour
 
     public void InitGame()
     {
-        if (m_BulletPrefab == null)
-        {
-            m_BulletPrefab = Resources.Load<Bullet>("Prefabs/Bullet/BulletBody");
-        }
-        if (m_BigBulletPrefab == null)
-        {
-            m_BigBulletPrefab = Resources.Load<Bullet>("Prefabs/Bullet/BigBulletBody");
-        }
+        m_BulletPrefab = Resources.Load<Bullet>("Prefabs/Bullet/BulletBody");
+        m_BigBulletPrefab = Resources.Load<Bullet>("Prefabs/Bullet/BigBulletBody");
         bulletCount = MaxBullet;
         SetPowerMultiple(UserData.instance.Bouns_DieTime > 0 ? UserData.instance.Power_Multiple : 1f);
     }

@@ -27,7 +27,7 @@ public class BulletPowerHelp : MonoBehaviour {
         // date.
         TimeSpan time = PostTime - Convert.ToDateTime(UserData.instance.version);
         // Remaining power time is the saved remainder minus the offline seconds, e.g. 300 s saved
-        // and 120 s away leaves 180 s, which the countdown then runs down.
+        // and 120 s away leaves 180 s.
         UserData.instance.Bouns_MaxDieTime = UserData.instance.Bouns_DieTime - (float)time.TotalSeconds;
         if (UserData.instance.Bouns_MaxDieTime <= 0)
         {

@@ -11,22 +11,11 @@ public class CircleGuidanceController : MonoBehaviour
     public List<Image> Target = new List<Image>();
 
     /// <summary>
-    /// The circle's centre and radius, in world units.
-    /// </summary>
-    public Vector3 center;
-    public float radius;
-
-    /// <summary>
-    /// Places the circle on the current step's target, wide enough to hold its rectangle, and lets
-    /// touches on the target through the mask.
+    /// Lets touches on the current step's target through the mask.
     /// </summary>
     public void InitTargetSize()
     {
         Image target = Target[UserData.instance.newPlayerIndexCount];
-        RectTransform rect = target.rectTransform;
-        Vector3 scale = rect.lossyScale;
-        center = rect.position;
-        radius = new Vector2(rect.rect.width * scale.x, rect.rect.height * scale.y).magnitude / 2f;
         GuidanceEventPenetrate penetrate = GetComponentInChildren<GuidanceEventPenetrate>(true);
         if (penetrate != null)
         {

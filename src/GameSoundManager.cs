@@ -76,17 +76,8 @@ public class GameSoundManager : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// All balls fire together, so the shot sound plays once a frame at most.
-    /// </summary>
     public void PlayShootSound(string name)
     {
-        if (lastShootFrame != Time.frameCount)
-        {
-            lastShootFrame = Time.frameCount;
-            PlaySound(name);
-        }
+        PlaySound(name);
     }
-
-    private int lastShootFrame = -1;
 }

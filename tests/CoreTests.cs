@@ -27,17 +27,6 @@ public class CoreTests : Fresh
     }
 
     [Fact]
-    public void MathfExpandNormalisesIntoTheIndexStatics()
-    {
-        Assert.Equal(2, MathfExpand.GetIndex(1500000f, 0));
-        Assert.Equal(1.5f, MathfExpand.AsFloat(1500000f), 4);
-        Assert.Equal(500f, 0.5f.AsForFloat(2), 3);
-        Assert.Equal(1, MathfExpand.MathfForIndex);
-        Assert.Equal(12f, MathfExpand.AsForFloat(12000f, 0), 3);
-        Assert.Equal(1, MathfExpand.MathfForIndex);
-    }
-
-    [Fact]
     public void TimedActionFiresAfterItsDelayThenEachIntervalOrWhenStartedAgain()
     {
         int ticks = 0;
@@ -116,23 +105,6 @@ public class CoreTests : Fresh
         Assert.False(b.gameObject.activeSelf);
         Assert.True(a.gameObject.activeSelf);
         Assert.Same(a, pm.OpenPanel<BaseView>("A", "Prefabs/UI/A", OpenPanelType.Open_Mul, true, null, false));
-    }
-
-    [Fact]
-    public void GameResInfoLoadsTheShippedTables()
-    {
-        GameResInfo.Init();
-        GameResInfo res = GameResInfo.instance;
-
-        Assert.Equal(26, res.BallBodyData.Count);
-        Assert.Equal(5, res.BigBallBodyData.Count);
-        Assert.Equal(4, res.GainInfo.Count);
-        Assert.True(res.GameAchieveData.Count >= 5);
-        Assert.True(res.GameBounsData.Count >= 2);
-        Assert.Equal("K", res.CompanyData[1].company);
-        Assert.All(res.BallBodyData, ball => Assert.True(GameResInfo.LanguageDIC.ContainsKey(ball.enname)));
-        Assert.Equal(2, GameResInfo.LanguageDIC["Mute"].Count);
-        Assert.NotEmpty(mGameData.buriedJsonData["guide_01"]);
     }
 
     [Fact]

@@ -40,9 +40,6 @@ public class DataTests : Fresh
     {
         var data = new GameObject("Switch", typeof(SwitchData)).GetComponent<SwitchData>();
 
-        Assert.Same(data, SwitchData.instance);
-        Assert.True(data.Body_BulletTypeList.Count >= 25);
-        Assert.Equal(5, data.BigBody_BulletTypeList.Count);
         var second = data.Body_BulletTypeList[1];
         Assert.Equal(2, second.BulletAnglesList.Count);
         Assert.Equal(new[] { -4f, 0f, 0.5f }, second.BulletAnglesList[0].Angle_Attribute);

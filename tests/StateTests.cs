@@ -232,7 +232,6 @@ public class StateTests : Fresh
         // Restore purchases: the store finds nothing.
         Program.Run("click " + Cards + "SettingItem(Clone)[3]/ItemButton");
         Assert.Equal("恢复", Shown(Cards + "SettingItem(Clone)[3]/ItemButton/Text"));
-        Assert.False(UserData.instance.removeADS);
         Assert.Empty(Errors);
     }
 

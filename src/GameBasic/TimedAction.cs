@@ -15,25 +15,19 @@ namespace GameBasic
         public float interval;
 
         private Action action;
-        /// <summary>
-        /// When set, the action runs only on the updates where it gives true.
-        /// </summary>
-        private Func<bool> condition;
-        /// <summary>
-        /// The time added per update; Time.deltaTime when not set.
-        /// </summary>
-        private Func<float> deltaTime;
         private float elapsed;
         private float nextTime;
         private bool running;
 
+        /// <summary>
+        /// Every caller passes null for the condition and the time source, so the action runs on
+        /// time, and time is the frame's.
+        /// </summary>
         public TimedAction(Action action, float startDelay, float interval = 0f, Func<bool> condition = null, Func<float> deltaTime = null)
         {
             this.action = action;
             this.startDelay = startDelay;
             this.interval = interval;
-            this.condition = condition;
-            this.deltaTime = deltaTime;
             Start();
         }
 
@@ -50,8 +44,8 @@ namespace GameBasic
             {
                 return;
             }
-            elapsed += deltaTime != null ? deltaTime() : Time.deltaTime;
-            if (elapsed < nextTime || (condition != null && !condition()))
+            elapsed += Time.deltaTime;
+            if (elapsed < nextTime)
             {
                 return;
             }

@@ -1,8 +1,8 @@
 /*
  * Stand-in for the Unity engine (not Unity's code): the components the game reads and plays.
  * Nothing is drawn or heard: Camera maps screen pixels to the world (orthographic, centred on
- * itself); SpriteRenderer, Texture2D and Material hold their values; Animator, Animation,
- * ParticleSystem and AudioSource record what was played.
+ * itself); SpriteRenderer, Texture2D and Material hold their values; Animation, ParticleSystem
+ * and AudioSource record what was played, and Animator takes what it is asked to play.
  */
 using System.Collections.Generic;
 
@@ -28,7 +28,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
 
         float UnitsPerPixel { get { return orthographicSize * 2f / Screen.height; } }
@@ -100,23 +99,21 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
     }
 
-    /// <summary>Records the animations asked for; Play with a name or trigger sets what runs.</summary>
+    /// <summary>Takes the states and triggers asked for; nothing runs.</summary>
     public class Animator : Behaviour
     {
         public float speed { get; set; } = 1f;
-        public string Playing { get; private set; }
-        public void Play(string stateName) { Play(stateName, -1); }
-        public void Play(string stateName, int layer) { Playing = stateName; }
-        public void SetTrigger(string name) { Playing = name; }
+        public void Play(string stateName) { }
+        public void Play(string stateName, int layer) { }
+        public void SetTrigger(string name) { }
         public void Update(float deltaTime) { }
     }
 
     public class Animation : Behaviour
     {
         public bool isPlaying { get; private set; }
-        public string Playing { get; private set; }
         public bool Play() { isPlaying = true; return true; }
-        public bool Play(string animation) { Playing = animation; isPlaying = true; return true; }
+        public bool Play(string animation) { isPlaying = true; return true; }
         public void Stop() { isPlaying = false; }
     }
 
@@ -132,7 +129,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool isPlaying { get; private set; }

@@ -1,7 +1,8 @@
 /*
  * Stand-in for the Unity engine (not Unity's code): the object model. Object, GameObject,
- * Component, Behaviour, MonoBehaviour, Transform and RectTransform, with the hierarchy, Find,
- * GetComponent, Instantiate, Destroy and the messages that the player loop (Player.cs) sends.
+ * Component, Behaviour and MonoBehaviour (the hierarchy itself is in Transform.cs), with Find,
+ * GetComponent, Instantiate, Destroy, coroutines and Invoke, and the attributes of serialized
+ * fields; the player loop (Player.cs) sends the messages.
  * Objects that come from a prefab description or placeholder are lenient (see Resources.cs).
  */
 using System;
@@ -93,13 +94,7 @@ namespace UnityEngine
             GameObject go = target is GameObject g ? g : (target as Component)?.gameObject;
             if (go != null) go.transform.root.gameObject.keepOnLoad = true;
         }
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return GameObject.SceneObjects().SelectMany(o => o.components).OfType<T>().FirstOrDefault(c => c is Component k && k.gameObject.activeInHierarchy);
-        }
     }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public class GameObject : Object
     {
@@ -148,7 +143,6 @@ namespace UnityEngine
         }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -205,15 +199,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return transform.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool found = false;
-            foreach (var c in components.ToArray())
-                if (c is MonoBehaviour b && Lifecycle.Call(b, methodName, value)) found = true;
-            if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
 
         /// <summary>Finds an active object by name, or by a path from a root object.</summary>
         public static GameObject Find(string name)
@@ -275,8 +260,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) { return transform.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
-        public bool CompareTag(string t) { return owner.tag == t; }
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.SendMessage(methodName, value, options); }
 
         /// <summary>Copies the serialized fields (public or [SerializeField]) as Instantiate does,
         /// pointing references inside the copied hierarchy at their copies.</summary>
@@ -334,19 +317,14 @@ namespace UnityEngine
         }
         public void StopCoroutine(string methodName) { foreach (var c in coroutines.Where(c => c.method == methodName).ToArray()) StopCoroutine(c); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.done = true; coroutines.Remove(routine); } }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines.Where(c => c.routine == routine).ToArray()) StopCoroutine(c); }
         public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) StopCoroutine(c); }
 
         public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
-            invokes.Add(Player.Later(time, () => Lifecycle.Call(this, methodName), repeatRate, this, methodName));
+            invokes.Add(Player.Later(time, () => Lifecycle.Call(this, methodName), repeatRate, this));
         }
         public void CancelInvoke() { foreach (var t in invokes) t.cancelled = true; invokes.Clear(); }
-        public void CancelInvoke(string methodName)
-        {
-            foreach (var t in invokes.Where(t => t.method == methodName).ToArray()) { t.cancelled = true; invokes.Remove(t); }
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }

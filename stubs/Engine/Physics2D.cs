@@ -1,11 +1,12 @@
 /*
  * Stand-in for the Unity engine (not Unity's 2D physics or its code): plain 2D physics. A
  * simulated Rigidbody2D moves by its velocity (and gravity times gravityScale) each fixed step.
- * Circle and box colliders (boxes unrotated) that overlap send OnCollisionEnter2D, with the moving
- * body's velocity reflected off the contact as a fully bouncy material does, or
- * OnTriggerEnter2D, OnTriggerStay2D and OnTriggerExit2D when either is a trigger. As in Unity, a
- * pair needs a rigidbody on one side, and a pair whose layers Physics2D.IgnoreLayerCollision set
- * apart never meets. Physics2D.Raycast hits the colliders under a point on the mask.
+ * A circle collider that overlaps a circle or an unrotated box (the boxes here are all static)
+ * sends OnCollisionEnter2D, with the moving body's velocity reflected off the contact as a fully
+ * bouncy material does, or OnTriggerEnter2D, OnTriggerStay2D and OnTriggerExit2D when either is a
+ * trigger. As in Unity, a pair needs a rigidbody on one side, and a pair whose layers
+ * Physics2D.IgnoreLayerCollision set apart never meets. Physics2D.Raycast hits the colliders under
+ * a point on the mask.
  */
 using System;
 using System.Collections.Generic;
@@ -18,7 +19,6 @@ namespace UnityEngine
         public Vector2 velocity { get; set; }
         public float gravityScale { get; set; } = 1f;
         public bool simulated { get; set; } = true;
-        public bool isKinematic { get; set; }
     }
 
     public class Rigidbody : Component
@@ -67,11 +67,8 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
-        public Vector2 relativeVelocity { get; internal set; }
         public ContactPoint2D[] contacts { get; internal set; }
     }
 
@@ -114,7 +111,7 @@ namespace UnityEngine
             var bodies = GameObject.SceneObjects().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody2D>()).Where(b => b.simulated).ToList();
             foreach (var b in bodies)
             {
-                if (!b.isKinematic) b.velocity += gravity * b.gravityScale * dt;
+                b.velocity += gravity * b.gravityScale * dt;
                 b.transform.position += (Vector3)(b.velocity * dt);
             }
             var now = new HashSet<(Collider2D, Collider2D)>();
@@ -138,7 +135,7 @@ namespace UnityEngine
                     if (!was || approaching)
                     {
                         var contacts = new[] { new ContactPoint2D { point = point, normal = normal } };
-                        Send(a, c, "OnCollisionEnter2D", (self, other) => new Collision2D { collider = other, otherCollider = self, relativeVelocity = relative, contacts = contacts });
+                        Send(a, c, "OnCollisionEnter2D", (self, other) => new Collision2D { collider = other, contacts = contacts });
                     }
                 }
             foreach (var pair in touching)
@@ -159,7 +156,7 @@ namespace UnityEngine
         /// which points from c to a.</summary>
         static void Bounce(Rigidbody2D ra, Rigidbody2D rc, Vector2 normal, float depth)
         {
-            bool moveA = ra != null && !ra.isKinematic, moveC = rc != null && !rc.isKinematic;
+            bool moveA = ra != null, moveC = rc != null;
             if (moveA && moveC) depth /= 2f;
             if (moveA)
             {
@@ -210,12 +207,7 @@ namespace UnityEngine
                 if (!aCircle) normal = -normal;
                 return true;
             }
-            Vector2 delta = pa - pc;
-            float ox = ea.x + ec.x - Math.Abs(delta.x), oy = ea.y + ec.y - Math.Abs(delta.y);
-            if (ox <= 0f || oy <= 0f) return false;
-            if (ox < oy) { normal = new Vector2(delta.x < 0f ? -1f : 1f, 0f); depth = ox; }
-            else { normal = new Vector2(0f, delta.y < 0f ? -1f : 1f); depth = oy; }
-            return true;
+            return false;
         }
 
         /// <summary>The first live collider on the mask under the ray's starting point.</summary>

@@ -4,20 +4,17 @@
  * UNITY_PERSISTENT_DATA_PATH names, the network that UNITY_NO_NETWORK=1 takes away, Quit),
  * Debug (to the standard error stream, and to Application.logMessageReceived), PlayerPrefs (a JSON
  * file in persistentDataPath, written on Save and on quit), Screen (1080 x 1920 unless set),
- * Input (touches, keys and the mouse queued by the player for one frame), QualitySettings and
- * Handheld (nothing vibrates).
+ * QualitySettings and Handheld (nothing vibrates).
  */
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Newtonsoft.Json;
 
 namespace UnityEngine
 {
     public enum LogType { Error, Assert, Warning, Log, Exception }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum RuntimePlatform { LinuxPlayer = 13, Android = 11, IPhonePlayer = 8 }
     public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
 
     public static class Application
@@ -38,8 +35,6 @@ namespace UnityEngine
         }
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying { get { return true; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static SystemLanguage systemLanguage
         {
             get { return System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "zh" ? SystemLanguage.ChineseSimplified : SystemLanguage.English; }
@@ -48,9 +43,8 @@ namespace UnityEngine
         {
             get { return Environment.GetEnvironmentVariable("UNITY_NO_NETWORK") == "1" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; }
         }
-        /// <summary>The URLs the game asked to open; nothing is opened here.</summary>
-        public static readonly List<string> OpenedURLs = new List<string>();
-        public static void OpenURL(string url) { OpenedURLs.Add(url); }
+        /// <summary>Nothing is opened here.</summary>
+        public static void OpenURL(string url) { }
         public static void Quit() { Player.Quit(); }
     }
 
@@ -85,7 +79,6 @@ namespace UnityEngine
 
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
         public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var v) && v is long l ? (int)l : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out var v) && v is double d ? (float)d : defaultValue; }
         public static void SetString(string key, string value) { Values[key] = value; }
         public static void SetInt(string key, int value) { Values[key] = (long)value; }
         public static void DeleteAll() { Values.Clear(); }

@@ -17,7 +17,6 @@ namespace UnityEngine
     {
         public const float Step = 1f / 60f;
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float deltaTime { get; internal set; } = Step;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
@@ -32,16 +31,15 @@ namespace UnityEngine
             public Action action;
             public bool cancelled;
             public MonoBehaviour owner;
-            public string method;
         }
 
         static readonly List<Timer> timers = new List<Timer>();
         static List<Action> endOfFrame = new List<Action>();
         public static bool Quitting { get; internal set; }
 
-        internal static Timer Later(float delay, Action action, float repeat = -1f, MonoBehaviour owner = null, string method = null)
+        internal static Timer Later(float delay, Action action, float repeat = -1f, MonoBehaviour owner = null)
         {
-            var t = new Timer { due = Time.time + delay, repeat = repeat, action = action, owner = owner, method = method };
+            var t = new Timer { due = Time.time + delay, repeat = repeat, action = action, owner = owner };
             timers.Add(t);
             return t;
         }
@@ -61,7 +59,7 @@ namespace UnityEngine
             timers.Clear();
             endOfFrame.Clear();
             nextFrame.Clear();
-            Time.time = Time.unscaledTime = 0f;
+            Time.time = 0f;
             Time.frameCount = 0;
             Time.timeScale = 1f;
             Quitting = false;
@@ -82,7 +80,6 @@ namespace UnityEngine
         {
             Time.deltaTime = Time.Step * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += Time.Step;
             Time.frameCount++;
             var answers = nextFrame;
             nextFrame = new List<Action>();
@@ -257,32 +254,23 @@ namespace UnityEngine
 
     public class YieldInstruction { }
     public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
     public class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
-    }
 
     public sealed class Coroutine : YieldInstruction
     {
         readonly MonoBehaviour owner;
-        internal readonly IEnumerator routine;
+        readonly IEnumerator routine;
         internal string method;
-        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done, waitsFrame, waitsEndOfFrame;
-        object waiting;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
             this.routine = routine;
-            stack.Push(routine);
         }
 
         /// <summary>Runs the routine to its next yield, and decides when it goes on.</summary>
@@ -290,24 +278,13 @@ namespace UnityEngine
         {
             waitsFrame = waitsEndOfFrame = false;
             if (done) return;
-            if (waiting is Coroutine c && !c.done || waiting is AsyncOperation op && !op.isDone) { waitsFrame = true; return; }
-            waiting = null;
-            while (stack.Count > 0)
-            {
-                bool more = false;
-                IEnumerator top = stack.Peek();
-                try { more = top.MoveNext(); }
-                catch (Exception e) { Debug.LogException(e); Finish(); return; }
-                if (!more) { stack.Pop(); continue; }
-                object y = top.Current;
-                if (y is IEnumerator nested) { stack.Push(nested); continue; }
-                if (y is WaitForEndOfFrame) waitsEndOfFrame = true;
-                else if (y is WaitForSeconds w) Player.Later(w.seconds, Resume);
-                else if (y is WaitForSecondsRealtime r) Player.Later(r.seconds, Resume);
-                else { waiting = y; waitsFrame = true; }
-                return;
-            }
-            Finish();
+            bool more = false;
+            try { more = routine.MoveNext(); }
+            catch (Exception e) { Debug.LogException(e); Finish(); return; }
+            if (!more) Finish();
+            else if (routine.Current is WaitForEndOfFrame) waitsEndOfFrame = true;
+            else if (routine.Current is WaitForSeconds w) Player.Later(w.seconds, Resume);
+            else waitsFrame = true;
         }
 
         void Resume() { if (!done && !owner.destroyed && owner.gameObject.activeInHierarchy) Step(); }

@@ -46,7 +46,6 @@ namespace UnityEngine
     {
         public float length { get; set; }
     }
-    public class Font : Object { }
 
     public static class Resources
     {

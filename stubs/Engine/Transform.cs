@@ -52,7 +52,6 @@ namespace UnityEngine
             set { if (value.x != 0f || value.y != 0f) rotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(-value.x, value.y) * Mathf.Rad2Deg); }
         }
         public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -116,7 +115,6 @@ namespace UnityEngine
             parentValue.children.Insert(Math.Max(0, Math.Min(index, parentValue.children.Count)), this);
         }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public bool IsChildOf(Transform p) { return this == p || (parentValue != null && parentValue.IsChildOf(p)); }
 
         /// <summary>Finds a child by name or by a path of names; on an object from a prefab a
         /// missing child is made, as a stand-in for the missing prefab.</summary>
@@ -187,8 +185,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchoredPosition
         {
@@ -210,8 +206,6 @@ namespace UnityEngine
         internal void CopyRect(RectTransform s)
         {
             sizeDelta = s.sizeDelta;
-            anchorMin = s.anchorMin;
-            anchorMax = s.anchorMax;
             pivot = s.pivot;
         }
     }

@@ -124,9 +124,10 @@ public class SDKSupervisorDemo
         return true;
     }
 
+    /// <summary>No store here, so no page.</summary>
     public string GetReviewUrl()
     {
-        return "https://store.example/review";
+        return string.Empty;
     }
 
     /// <summary>Sends an analytics key's event (mGameData.buriedJsonData) as a design event, its
