@@ -88,7 +88,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
         public Material material { get; set; } = new Material();
     }
@@ -114,7 +113,6 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public bool Play() { isPlaying = true; return true; }
         public bool Play(string animation) { isPlaying = true; return true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class ParticleSystem : Component
@@ -123,7 +121,6 @@ namespace UnityEngine
         public int Plays { get; private set; }
         public void Play() { isPlaying = true; Plays++; }
         public void Pause() { isPlaying = false; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class AudioSource : Behaviour

@@ -42,7 +42,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, false); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Clone(original, parent, worldPositionStays); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return Instantiate(original, position, rotation, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
@@ -53,7 +52,6 @@ namespace UnityEngine
             Lifecycle.Activate(t.gameObject);
             return clone;
         }
-        public static Object Instantiate(Object original) { return Clone(original, null, false); }
 
         static Object Clone(Object original, Transform parent, bool worldPositionStays, bool activate = true)
         {
@@ -105,7 +103,6 @@ namespace UnityEngine
         internal bool keepOnLoad;
         static readonly List<GameObject> roots = new List<GameObject>();
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -197,8 +194,6 @@ namespace UnityEngine
             return type.Assembly != Serialization.Engine && components.Any(c => c.GetType().Assembly != Serialization.Engine);
         }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return transform.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
 
         /// <summary>Finds an active object by name, or by a path from a root object.</summary>
         public static GameObject Find(string name)
@@ -253,9 +248,7 @@ namespace UnityEngine
         internal void Attach(GameObject go) { owner = go; }
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return transform.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }

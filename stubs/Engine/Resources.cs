@@ -44,7 +44,6 @@ namespace UnityEngine
     }
     public class AudioClip : Object
     {
-        public float length { get; set; }
     }
 
     public static class Resources

@@ -135,7 +135,6 @@ namespace UnityEngine
             };
         }
 
-        public static string ToJson(object obj) { return ToJson(obj, false); }
         public static string ToJson(object obj, bool prettyPrint)
         {
             return obj == null ? string.Empty : JsonConvert.SerializeObject(obj, Settings(prettyPrint));

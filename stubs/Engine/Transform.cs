@@ -44,14 +44,12 @@ namespace UnityEngine
             get { return parentValue == null ? localRotationValue : parentValue.rotation * localRotationValue; }
             set { localRotationValue = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         /// <summary>Setting it turns the object about z so that its up points along the value.</summary>
         public Vector3 up
         {
             get { return rotation * Vector3.up; }
             set { if (value.x != 0f || value.y != 0f) rotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(-value.x, value.y) * Mathf.Rad2Deg); }
         }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {

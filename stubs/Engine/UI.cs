@@ -45,11 +45,7 @@ namespace UnityEngine.Events
 namespace UnityEngine.EventSystems
 {
     public class BaseEventData { }
-    public class PointerEventData : BaseEventData
-    {
-        public Vector2 position { get; set; }
-        public GameObject pointerPress { get; set; }
-    }
+    public class PointerEventData : BaseEventData { }
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
@@ -68,7 +64,6 @@ namespace UnityEngine.EventSystems
         /// <summary>True while a pointer presses a UI object this frame: the player's clicks on
         /// UI paths; taps on the screen reach the world.</summary>
         public bool IsPointerOverGameObject(int pointerId) { return Pressed != null; }
-        public bool IsPointerOverGameObject() { return Pressed != null; }
 
         /// <summary>Presses and releases the pointer on an object, as a click of the player
         /// does: down, up, then click, each to the handlers on that object.</summary>
@@ -82,13 +77,13 @@ namespace UnityEngine.EventSystems
         public static void Down(GameObject target)
         {
             Pressed = target;
-            foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData { pointerPress = target });
+            foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData());
         }
 
         /// <summary>The pointer comes up on the object it went down on, which clicks it, and leaves.</summary>
         public static void Up(GameObject target)
         {
-            var data = new PointerEventData { pointerPress = target };
+            var data = new PointerEventData();
             foreach (var h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
             foreach (var h in target.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
             foreach (var h in target.GetComponents<IPointerExitHandler>()) h.OnPointerExit(data);
@@ -116,7 +111,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : MonoBehaviour
     {
         public Color color { get; set; } = Color.white;
-        public Material material { get; set; }
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
     }
 
@@ -153,8 +147,6 @@ namespace UnityEngine.UI
     {
         public bool interactable { get; set; } = true;
         public SpriteState spriteState { get; set; }
-        public Graphic targetGraphic { get; set; }
-        public Image image { get { return targetGraphic as Image ?? GetComponent<Image>(); } }
         internal bool Usable { get { return interactable && isActiveAndEnabled; } }
     }
 
@@ -226,7 +218,6 @@ namespace UnityEngine.UI
     public class ScrollRect : MonoBehaviour
     {
         public class ScrollRectEvent : UnityEvent<Vector2> { }
-        public RectTransform content { get; set; }
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
     }
 
