@@ -42,9 +42,7 @@ namespace UnityEngine
         public Texture2D texture { get; set; }
         public Rect rect { get { return new Rect(0f, 0f, texture == null ? 64f : texture.width, texture == null ? 64f : texture.height); } }
     }
-    public class AudioClip : Object
-    {
-    }
+    public class AudioClip : Object { }
 
     public static class Resources
     {

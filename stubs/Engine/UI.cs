@@ -61,8 +61,8 @@ namespace UnityEngine.EventSystems
         /// <summary>The object the pointer is down on, until it comes up.</summary>
         internal static GameObject Pressed;
 
-        /// <summary>True while a pointer presses a UI object this frame: the player's clicks on
-        /// UI paths; taps on the screen reach the world.</summary>
+        /// <summary>True while the pointer is down on a UI object: the player's clicks and holds
+        /// on UI paths; taps on the screen reach the world.</summary>
         public bool IsPointerOverGameObject(int pointerId) { return Pressed != null; }
 
         /// <summary>Presses and releases the pointer on an object, as a click of the player
