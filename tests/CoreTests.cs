@@ -88,12 +88,12 @@ public class CoreTests : Fresh
     [Fact]
     public void WindowSwitchReturnsToThePanelThatWasOpenBefore()
     {
-        var root = new GameObject("Canvas", typeof(PanelManager), typeof(WindowSwitch));
+        Start();
         PanelManager pm = PanelManager.instance;
 
         BaseView a = pm.OpenPanel<BaseView>("A", "Prefabs/UI/A", OpenPanelType.Open_Mul, true, null, false);
         BaseView b = pm.OpenPanel<BaseView>("B", "Prefabs/UI/B", OpenPanelType.Open_Mul, true, null, false);
-        Assert.Same(root.transform, a.transform.parent);
+        Assert.Same(pm.UITransform, a.transform.parent);
         Assert.False(a.gameObject.activeSelf);
         Assert.True(b.gameObject.activeSelf);
 
