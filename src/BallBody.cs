@@ -48,9 +48,6 @@ public class BallBody : BallParent
 
 	if (_IsBigBall) 
 		{
-			 // The second speed block below overwrites this value, so the doubled speed from
-			 // speedDoubleTime never reaches AutoSetVelocity; only the Ramdom_SpeedTime check
-			 // decides the force.
 			 _Force = UserData.instance.speedDoubleTime > 0 ? GameResInfo.instance.BigBallBodyData[_BallID].speed *2 : GameResInfo.instance.BigBallBodyData[_BallID].speed;
 		} else
 		{
@@ -61,11 +58,12 @@ public class BallBody : BallParent
 		if (_IsBigBall) 
 		{
 			// Ramdom_SpeedTime takes five times the base speed, counted from the table speed and
-			// not from the value above, so the two boosts never stack.
-			_Force = UserData.instance.Ramdom_SpeedTime > 0 ? GameResInfo.instance.BigBallBodyData[_BallID].speed *5 :  GameResInfo.instance.BigBallBodyData[_BallID].speed;
+			// not from the value above, so the two boosts never stack; without it the value above
+			// stays.
+			_Force = UserData.instance.Ramdom_SpeedTime > 0 ? GameResInfo.instance.BigBallBodyData[_BallID].speed *5 :  _Force;
 		} else
 		{
-			_Force = UserData.instance.Ramdom_SpeedTime > 0 ? GameResInfo.instance.BallBodyData[_BallID].speed *5 :  GameResInfo.instance.BallBodyData[_BallID].speed;
+			_Force = UserData.instance.Ramdom_SpeedTime > 0 ? GameResInfo.instance.BallBodyData[_BallID].speed *5 :  _Force;
 		}
 
 
@@ -171,7 +169,10 @@ public class BallBody : BallParent
 		_RigidBody.simulated = false;
 		_RigidBody.velocity = Vector2.zero;
 		_CCollider.enabled = false;
-		_BigBallEffect.SetActive (false);
+		if (_BigBallEffect != null)
+		{
+			_BigBallEffect.SetActive (false);
+		}
 		_Sprite.sortingOrder = -1;
 		m_NewGameEffect = true;
 		// Random.Range with int arguments never returns 8, so the fade lasts 3 to 7 whole seconds

@@ -49,11 +49,11 @@ public class BigBallBody : BallParent
 			}
 
 			if (_IsBigBall) {
-				// This assignment replaces the doubled speed set just above, so only the
-				// Ramdom_SpeedTime boost of times five takes effect.
-				_Force = UserData.instance.Ramdom_SpeedTime > 0 ? GameResInfo.instance.BigBallBodyData [_BallID].speed * 5 : GameResInfo.instance.BigBallBodyData [_BallID].speed;
+				// The Ramdom_SpeedTime boost of times five replaces the doubled speed set just
+				// above; without it that speed stays.
+				_Force = UserData.instance.Ramdom_SpeedTime > 0 ? GameResInfo.instance.BigBallBodyData [_BallID].speed * 5 : _Force;
 			} else {
-				_Force = UserData.instance.Ramdom_SpeedTime > 0 ? GameResInfo.instance.BallBodyData [_BallID].speed * 5 : GameResInfo.instance.BallBodyData [_BallID].speed;
+				_Force = UserData.instance.Ramdom_SpeedTime > 0 ? GameResInfo.instance.BallBodyData [_BallID].speed * 5 : _Force;
 			}
 
 

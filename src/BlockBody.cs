@@ -388,8 +388,11 @@ public class BlockBody: BlockParent
 
             }
 
-            // Unlike HitCast, this death path leaves collider radius, RadiusPer and text scale
-            // unchanged and does not offer a frozen star.
+            // As in HitCast, the full collider radius, RadiusPer and text scale come back, so a
+            // reused block starts at full size; unlike HitCast, no frozen star is offered.
+            m_CCollider.radius = originRadius;
+            RadiusPer = 1f;
+            _HPText.transform.localScale = originTextScale;
             CheckDie();
 
             if (!_worldRoot.HaveLifeSquare())

@@ -74,7 +74,7 @@ public class BlockParent : MonoBehaviour
 		SetTimerTarget( 0.3f );
 
 		ColorHSV.m_StartColor = m_StartColor;
-		ColorHSV.m_StartColor = m_EndColor;
+		ColorHSV.m_EndColor = m_EndColor;
 		ColorHSV.StartHSV();
 
         HitDelay.Start();
@@ -218,7 +218,7 @@ public class BlockParent : MonoBehaviour
 
             SetTimerTarget(time);
 
-			if( m_IsBirth )
+			if( !m_IsBirth )
 			{
 				m_IsPlay = true;
 			}

@@ -83,9 +83,8 @@ public class DataManager : MonoBehaviour
             Config.languageStr = jsonObject.GetString(nameof(Config.languageStr));
         }
         else {
-            // With nothing saved, the language is cleared to an empty string rather than left at
-            // the default CN.
-            Config.languageStr = string.Empty;
+            // With nothing saved, the language is the default CN.
+            Config.languageStr = "CN";
         }
     }
 
@@ -189,9 +188,10 @@ public class DataManager : MonoBehaviour
     /// <param name="value">数据String类型</param>
     private static void PlayerPrefsCustom(string key, string value)
     {
-        // SetString only stages the value; PlayerPrefs writes it to disk on Save or on a normal
-        // quit.
+        // SetString only stages the value; Save writes it to disk, so it survives the app being
+        // killed in the background.
         PlayerPrefs.SetString(key, value);
+        PlayerPrefs.Save();
     }
     #endregion
     #endregion

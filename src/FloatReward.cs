@@ -27,7 +27,9 @@ public class FloatReward : MonoBehaviour
 
     void Start()
     {
-        // Resumes the saved remaining time, so a boost survives reloading the scene.
+        // Resumes the saved remaining time, so a boost survives reloading the scene; the max is
+        // that time, as the countdown in Update counts down from it.
+        UserData.instance.Bouns_MaxDieTime = UserData.instance.Bouns_DieTime;
         m_DieTime.SetTarget(UserData.instance.Bouns_DieTime);
 
         m_DieTime.Start();

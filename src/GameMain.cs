@@ -102,6 +102,10 @@ public class GameMain : MonoBehaviour
 
 	public bool _CanSaveUserData;
 
+	/// <summary>
+	/// Set once StartOpenCollectPanel has applied the time away; a pause clears it, so the time of
+	/// each absence is applied once.
+	/// </summary>
 	private bool m_OpenCollectPanel;
 
 	/// <summary>
@@ -260,6 +264,7 @@ public class GameMain : MonoBehaviour
 		{
 			UnityEngine.Debug.LogError("Create multiple GameMain object");
 			UnityEngine.Object.Destroy(this);
+			return;
 		}
 		if (this._BallBody == null)
 		{
@@ -352,7 +357,7 @@ public class GameMain : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Applies offline time once unless the collect panel has already been opened, then clears the
+	/// Applies offline time once unless it has already been applied, then clears the
 	/// selected ball item. m_PrestigeTipsIndex ends up counting the big balls still locked; for
 	/// example, unlock flags [true, false, false] give 2.
 	/// </summary>
@@ -701,6 +706,7 @@ public class GameMain : MonoBehaviour
 		// userdata.version holds the DateTime.Now string written by OnApplicationPause or
 		// OnApplicationQuit, so it must parse back with Convert.ToDateTime.
 		TimeSpan elapsed = System.DateTime.Now - Convert.ToDateTime(this.userdata.version);
+		this.m_OpenCollectPanel = true;
 		// Example: a refresh countdown of 300 with 400 seconds away drops to -100, which is
 		// clamped to 0 and refills the free count.
 		this.userdata.freeRefreshTime -= (float)elapsed.TotalSeconds;
@@ -799,8 +805,9 @@ public class GameMain : MonoBehaviour
 
 	/// <summary>
 	/// If the app regains focus after an ad, the ad flag is cleared one second later and no offline
-	/// time is applied. If the shop panel is open, nothing happens. Any other return replays the
-	/// time spent away through StartOpenCollectPanel.
+	/// time is applied. If the shop panel is open, or the time away was applied since the last
+	/// pause, nothing happens. Any other return replays the time spent away through
+	/// StartOpenCollectPanel.
 	/// </summary>
 	private void OnApplicationFocus(bool focusStatus)
 	{
@@ -815,7 +822,7 @@ public class GameMain : MonoBehaviour
 			}
 			else
 			{
-				if (mGameData.isInShopPanel)
+				if (mGameData.isInShopPanel || this.m_OpenCollectPanel)
 				{
 					return;
 				}
@@ -825,9 +832,10 @@ public class GameMain : MonoBehaviour
 	}
 
 	/// <summary>
-	/// When the app goes to the background, it captures the damage rate and, when allowed, writes
-	/// the timestamp that StartOpenCollectPanel later reads. Both steps are skipped while an ad is
-	/// playing. Boss and square HP are always snapshotted before SaveAsync.
+	/// When the app goes to the background, it captures the damage rate, lets the next return apply
+	/// its time away and, when allowed, writes the timestamp that StartOpenCollectPanel later reads.
+	/// These steps are skipped while an ad is playing. Boss and square HP are always snapshotted
+	/// before SaveAsync.
 	/// </summary>
 	private void OnApplicationPause(bool pauseStatus)
 	{
@@ -835,6 +843,7 @@ public class GameMain : MonoBehaviour
 		{
 			if (!SDKSupervisorDemo._ins.ADSPlaying)
 			{
+				this.m_OpenCollectPanel = false;
 				if (this.worldRoot.StatisticsBallDamage() > 0f)
 				{
 					this.userdata._TotalDamage = this.worldRoot.StatisticsBallDamage();
@@ -1078,15 +1087,15 @@ public class GameMain : MonoBehaviour
 	/// <summary>
 	/// Banks the pending gold, multiplied by doubel, into the player's stored gold. MathfExpand.ADD
 	/// adds the two value-and-index pairs, and the resulting index comes from the static ADDIndex,
-	/// so it must be read straight after the call. The banked amount is recorded as currentCollect,
-	/// the pending pair is reset to zero, and the ball item UI is refreshed.
+	/// so it must be read straight after the call. The pending pair and currentCollect, its saved
+	/// copy, are reset to zero, and the ball item UI is refreshed.
 	/// </summary>
 	public void CurrengGoldSaveInUserData(int doubel = 1)
 	{
 		this.userdata.gold = MathfExpand.ADD(this.userdata.gold, this.userdata.goldIndex, this._currentGold * (float)doubel, this._currentGoldIndex);
 		this.userdata.goldIndex = MathfExpand.ADDIndex;
-		this.userdata.currentCollect = this._currentGold;
-		this.userdata.currentCollectIndex = this._currentGoldIndex;
+		this.userdata.currentCollect = 0f;
+		this.userdata.currentCollectIndex = 0;
 		this._currentGold = 0f;
 		this._currentGoldIndex = 0;
 		this.uiMain.UpDataBallItem();

@@ -496,7 +496,8 @@ public class NewPlayerGuide : MonoBehaviour
         return true;
     }
     /// <summary>
-    /// Without ball 2 unlocked the guide skips its step and goes on to the bullet power step.
+    /// With ball 2 already bought the guide skips its step and goes on to the bullet power step,
+    /// step 9.
     /// </summary>
     private void OpenSecondBall()
     {
@@ -507,7 +508,7 @@ public class NewPlayerGuide : MonoBehaviour
         }
         else
         {
-            _useData.newPlayerIndexCount++;
+            _useData.newPlayerIndexCount = 9;
             BulletPower();
         }
     }

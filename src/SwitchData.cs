@@ -145,8 +145,9 @@ public class BulletAngleType
         string[] array = AngleType.Split(key.ToCharArray());
         for (int m = 0; m < array.Length; m++)
         {
-            // float.Parse uses the current culture and throws on empty or malformed parts.
-            Angle_Attribute.Add(float.Parse(array[m]));
+            // The table writes a dot for the decimal point whatever the device's culture; an empty
+            // or malformed part throws.
+            Angle_Attribute.Add(float.Parse(array[m], System.Globalization.CultureInfo.InvariantCulture));
         }
     }
 }

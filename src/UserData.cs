@@ -131,15 +131,13 @@ public class UserData
     {
         instance = Load(DEFAULT_USER);
 
-        // Only the first pass can add: once a list gains an entry its Count is no longer 0, so an
-        // empty list ends with one entry holding the current scalar value, and a non-empty list is
-        // left as loaded.
+        // Each list is filled up to fifteen entries, one a block, holding the current scalar value.
         if (instance.currentSquareHPList.Count == 0 || instance.currentSquareHPIndexList.Count == 0)
         {
             for(int i = 0; i < 15; i++)
             {
-                if (instance.currentSquareHPList.Count == 0) instance.currentSquareHPList.Add(instance.currentSquareHP);
-                if (instance.currentSquareHPIndexList.Count == 0) instance.currentSquareHPIndexList.Add(instance.currentSquareHPIndex);
+                if (instance.currentSquareHPList.Count < 15) instance.currentSquareHPList.Add(instance.currentSquareHP);
+                if (instance.currentSquareHPIndexList.Count < 15) instance.currentSquareHPIndexList.Add(instance.currentSquareHPIndex);
             }
         }
         // Overrides the saved value, so freeCount is 4 after every start while currentfreeCount
@@ -200,17 +198,18 @@ public class UserData
             List<PlayerAchieveData> __PlayerAchieveDataList = new List<PlayerAchieveData>();
             // Rebuilds the list to the table's length: entries 0 to 3 keep their old progress,
             // entry 4 starts blank, and each later entry i copies old entry i-1. Example: 6 saved
-            // entries and a table of 7 give new 5 from old 4 and new 6 from old 5.
+            // entries and a table of 7 give new 5 from old 4 and new 6 from old 5. An entry whose
+            // old one the save does not hold starts blank.
             for (int i = 0; i < GameResInfo.instance.GameAchieveData.Count; i++)
             {
                 var playerData = new PlayerAchieveData();
-                if (i < 4)
+                if (i < 4 && i < userData.PlayerAchieveDataList.Count)
                 {
                     playerData.ID = i;
                     playerData.Counter = userData.PlayerAchieveDataList[i].Counter;
                     playerData.CollectLevel = userData.PlayerAchieveDataList[i].CollectLevel;
                 }
-                else if (i == 4)
+                else if (i <= 4 || i > userData.PlayerAchieveDataList.Count)
                 {
                     playerData.ID = i;
                 }

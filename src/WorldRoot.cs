@@ -226,13 +226,13 @@ public class WorldRoot : MonoBehaviour
         uimain._newPlayerGuide.fingerAnimation = uimain._newPlayerGuide.fingerTransform.transform.Find("shouzhi").GetComponent<Animation>();
         uimain._newPlayerGuide.fingerTransform.gameObject.SetActive(false);
         m_SquareBody = Resources.Load<GameObject>("Prefabs/SquarePrefabs/SuqareBody");
-        // The boss needs _SquarList. The Find below only fills it when no reference is assigned in
-        // the scene.
-        CreateBossObj();
+        // The boss needs _SquarList, so it is made after the Find below fills the list when no
+        // reference is assigned in the scene.
         if (_SquarList == null)
         {
             _SquarList = transform.Find("SquarList").gameObject;
         }
+        CreateBossObj();
         if (_BallList == null)
         {
             _BallList = transform.Find("BallList").gameObject;
@@ -422,13 +422,18 @@ public class WorldRoot : MonoBehaviour
     }
 
     /// <summary>
-    /// judgeLevel stays -1 below level 5. From level 5 it is level % 5, so 0 marks a boss level.
+    /// judgeLevel stays -1 below level 5. From level 5 it is level % 5, so 0 marks a boss level;
+    /// above level 40 a level with the digit 3 or 7 is a boss level too, as in HideSomeSquare.
     /// </summary>
     void JudgeAndOpenBossPanel()
     {
         if (userdata.level >= 5)
         {
             judgeLevel = userdata.level % 5;
+        }
+        if (judgeLevel != 0 && userdata.level > 40 && (userdata.level.ToString().Contains("3") || userdata.level.ToString().Contains("7")))
+        {
+            judgeLevel = 0;
         }
 
         // A boss level with zero saved boss HP was finished but never rewarded. The reward panel
@@ -1881,7 +1886,8 @@ public class WorldRoot : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds one step to the table damage index. Turning it off restores the table index.
+    /// Adds one step to each ball's own damage index, as its upgrades left it. Turning it off
+    /// restores that index.
     /// </summary>
     public void AllBallPower_Increment(bool onoff)
     {
@@ -1891,7 +1897,7 @@ public class WorldRoot : MonoBehaviour
             {
                 if (_CurrentBallList[i] != null)
                 {
-                    _CurrentBallList[i]._DamageIndex = GameResInfo.instance.BallBodyData[i].damageindex + 1;
+                    _CurrentBallList[i]._DamageIndex = userdata.currentBallDamageIndex[i] + 1;
                 }
             }
 
@@ -1899,7 +1905,7 @@ public class WorldRoot : MonoBehaviour
             {
                 if (_CurrentBigBallList[i] != null)
                 {
-                    _CurrentBigBallList[i]._DamageIndex = GameResInfo.instance.BigBallBodyData[i].damageindex + 1;
+                    _CurrentBigBallList[i]._DamageIndex = userdata.currentBigBallDamageIndex[i] + 1;
                 }
             }
         }
@@ -1909,7 +1915,7 @@ public class WorldRoot : MonoBehaviour
             {
                 if (_CurrentBallList[i] != null)
                 {
-                    _CurrentBallList[i]._DamageIndex = GameResInfo.instance.BallBodyData[i].damageindex;
+                    _CurrentBallList[i]._DamageIndex = userdata.currentBallDamageIndex[i];
                 }
             }
 
@@ -1917,7 +1923,7 @@ public class WorldRoot : MonoBehaviour
             {
                 if (_CurrentBigBallList[i] != null)
                 {
-                    _CurrentBigBallList[i]._DamageIndex = GameResInfo.instance.BigBallBodyData[i].damageindex;
+                    _CurrentBigBallList[i]._DamageIndex = userdata.currentBigBallDamageIndex[i];
                 }
             }
         }

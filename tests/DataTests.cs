@@ -1,4 +1,5 @@
 using GameBasic.IO;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -15,6 +16,11 @@ public class DataTests : Fresh
         Assert.True(rows[0].islock);
         Assert.Equal(1.5f, rows[1].size);
         Assert.Equal("{\"datas\":[{\"id\":3,\"enname\":\"Red\"}]}", new CvsData("id,enname\r\n3,Red\r\n").ToJason());
+
+        // A long id stays whole, and a quote or a backslash in a text stays as it is.
+        var quoted = new CvsData("id,enname\r\n123456789,Say \"hi\" \\o/\r\n").Parse<BallBodyData>().datas[0];
+        Assert.Equal(123456789, quoted.id);
+        Assert.Equal("Say \"hi\" \\o/", quoted.enname);
     }
 
     [Fact]
@@ -24,7 +30,7 @@ public class DataTests : Fresh
 
         Assert.Equal("Mute", Config._languageDic["Mute"].languageDic["EN"]);
         Assert.Equal("语言", Config._languageDic["Language"].languageDic["CN"]);
-        Assert.Equal(string.Empty, Config.languageStr);
+        Assert.Equal("CN", Config.languageStr);
 
         Config.languageStr = "EN";
         Player.Pause(true);
@@ -38,7 +44,18 @@ public class DataTests : Fresh
     [Fact]
     public void SwitchDataReadsBothBulletTablesWithTheirAngles()
     {
-        var data = new GameObject("Switch", typeof(SwitchData)).GetComponent<SwitchData>();
+        // As on a device whose culture writes a decimal comma.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        SwitchData data;
+        try
+        {
+            data = new GameObject("Switch", typeof(SwitchData)).GetComponent<SwitchData>();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
 
         var second = data.Body_BulletTypeList[1];
         Assert.Equal(2, second.BulletAnglesList.Count);

@@ -197,6 +197,9 @@ public class MainScreenTests : Fresh
 
         Program.Run("click " + CollectPanel + "CollectButton");
         Assert.Equal(pending, UserData.instance.gold);
+        // What was banked is not pending again after a restart.
+        Restart();
+        Assert.True(GameMain.instance._CurrentGold < pending);
         Assert.DoesNotContain("NewCollectMask", Program.Show("Canvas/Popups"));
         Player.Frames(300);
         Assert.Equal(pending.ToString("0"), Shown(UIMain + "_AssetsText"));

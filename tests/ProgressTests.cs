@@ -44,6 +44,19 @@ public class ProgressTests : Fresh
         return done();
     }
 
+    /// <summary>The player taps every standing block until done holds.</summary>
+    void TapBlocksUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 300 && !done(); i++)
+        {
+            foreach (BlockBody block in GameMain.instance.worldRoot._squareParent.Where(b => !b._IsDie && b.gameObject.activeInHierarchy).ToList())
+            {
+                Tap(block.transform.position);
+            }
+            Player.Frames(5);
+        }
+    }
+
     [Fact]
     public void BuyingAndHoldingABallRowSpendsGoldAndAnUnaffordableUpgradeOffersFiveLevelsForAVideo()
     {
@@ -83,15 +96,7 @@ public class ProgressTests : Fresh
         Click(Balls + "[1]/_ItemButton");
         Click(Balls + "[0]/_ItemButton", 110);
         WorldRoot world = GameMain.instance.worldRoot;
-        // The player taps every standing block until the level 5 boss shows.
-        for (int i = 0; i < 300 && !world.bossItem.gameObject.activeInHierarchy; i++)
-        {
-            foreach (BlockBody block in world._squareParent.Where(b => !b._IsDie && b.gameObject.activeInHierarchy).ToList())
-            {
-                Tap(block.transform.position);
-            }
-            Player.Frames(5);
-        }
+        TapBlocksUntil(() => world.bossItem.gameObject.activeInHierarchy);
         Assert.Equal(5, User.level);
         Assert.True(Until(() => Data.ter.terrainList[0].Cast<bool>().Contains(false), 1800));
 
@@ -108,6 +113,24 @@ public class ProgressTests : Fresh
         Assert.Contains("\"+" + ShownGold(half * multiple * 2) + "\"", Program.Show(Main + "_GoldTipsText"));
         Assert.True(Until(() => !world._uiBossAwardPanel.gameObject.activeSelf, 120));
         Assert.Equal(46, User.level);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void ALevelAbove40WithA3InItStaysABossLevelAfterARestart()
+    {
+        Start();
+        Click(Main + "m_AddGoldButton", 6);
+        Click(Balls + "[0]/_ItemButton", 110);
+        TapBlocksUntil(() => User.level == 2);
+        Click(Main + "m_AddLevelButton", 4);
+        TapBlocksUntil(() => GameMain.instance.worldRoot.bossItem.gameObject.activeInHierarchy);
+        Assert.Equal(43, User.level);
+
+        Restart();
+        Player.Frames(120);
+        Assert.True(GameMain.instance.worldRoot.bossItem.gameObject.activeInHierarchy);
+        Assert.Equal(43, User.level);
         Assert.Empty(Errors);
     }
 

@@ -68,6 +68,30 @@ public class StateTests : Fresh
     }
 
     [Fact]
+    public void ASaveWithEmptyBlockListsAndFewerAchievementsLoadsAndKeepsItsProgress()
+    {
+        Start();
+        Program.Run("pause");
+        JObject saved = Saved(s => s["level"] != null);
+        saved["currentSquareHPList"] = new JArray();
+        saved["currentSquareHPIndexList"] = new JArray();
+        var achievements = (JArray)saved["PlayerAchieveDataList"];
+        while (achievements.Count > 3) achievements.RemoveAt(3);
+        achievements[1]["Counter"] = 7;
+        File.WriteAllText(SaveFile, saved.ToString());
+
+        Player.Reset();
+        Start();
+        Assert.Equal(15, UserData.instance.currentSquareHPList.Count);
+        Assert.Equal(15, UserData.instance.currentSquareHPIndexList.Count);
+        Assert.Equal(GameResInfo.instance.GameAchieveData.Count, UserData.instance.PlayerAchieveDataList.Count);
+        Assert.Equal(7, UserData.instance.PlayerAchieveDataList[1].Counter);
+        // A pause keeps the HP of every block.
+        Program.Run("pause");
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
     public void QuitGoesToTheBackgroundFirstSoTheNextStartKnowsTheTimeAway()
     {
         Start();
@@ -104,6 +128,9 @@ public class StateTests : Fresh
         Assert.Equal(1, UserData.instance._TotalDamageIndex);
         Assert.Equal("Welcome back", Shown(Panel + "WelcomeText"));
         Assert.Equal(GameMain.instance.GetCompanyStr(earned, 1), Shown(Panel + "GoldText"));
+        // Focus coming back without a pause in between applies the hour no second time.
+        Program.Run("resume");
+        Assert.Equal(earned, UserData.instance._TotalDamage);
         Assert.Equal("COLLECT", Shown(Panel + "CollectButton/Text"));
         Assert.Equal("Double", Shown(Panel + "DoubleGoldButton/Text"));
 
@@ -306,6 +333,23 @@ public class StateTests : Fresh
         Assert.Equal("02:27", Shown(Main + "MindleBuff/AutoShootBuff/AutoShootTime"));
         Assert.NotNull(GameObject.Find(Main + "CenteerBG/GameBg/EdgeGlow"));
         Assert.Null(GameObject.Find(Main + "MindleBuff/PowerBuff"));
+
+        Program.Run("toggle " + Tabs + "BallToggle");
+        // A ball bought while the speed is doubled starts at twice its table speed.
+        UserData.instance.speedDoubleTime = 60f;
+        Program.Run("click " + Balls + "BallItem(Clone)[1]/_ItemButton");
+        Player.Frames(2);
+        BallBody ball = GameMain.instance.worldRoot._CurrentBallList[1];
+        Assert.Equal(GameResInfo.instance.BallBodyData[1].speed * 2, ball._Force);
+
+        // The random power boost adds a unit to the damage the ball's upgrades reached, and takes
+        // it back when it runs out.
+        UserData.instance.currentBallDamageIndex[1] = 2;
+        UserData.instance.Ramdom_PowerTime = 3f;
+        Player.Frames(70);
+        Assert.Equal(3, ball._DamageIndex);
+        Player.Frames(180);
+        Assert.Equal(2, ball._DamageIndex);
         Assert.Empty(Errors);
     }
 }

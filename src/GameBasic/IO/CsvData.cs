@@ -72,16 +72,17 @@ namespace GameBasic.IO
                 // The header name at the same index becomes the key, so a row must have no more
                 // cells than there are header columns.
                 sb.Append("\"").Append(columnName[i]).Append("\":");
-                float x = 0;
-                // A cell that parses as an invariant-culture float is written bare, so "3" becomes
-                // 3 and "1.5" becomes 1.5; any other cell is quoted verbatim.
-                if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out x))
+                double x = 0;
+                // A cell that parses as an invariant-culture number is written bare, so "3" becomes
+                // 3 and "1.5" becomes 1.5, with a double's digits so that long ids stay whole; any
+                // other cell is quoted, its backslashes and quotes escaped.
+                if (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out x))
                 {
                     sb.Append(x.ToString(CultureInfo.InvariantCulture));
                 }
                 else
                 {
-                    sb.Append("\"").Append(value).Append("\"");
+                    sb.Append("\"").Append(value.Replace("\\", "\\\\").Replace("\"", "\\\"")).Append("\"");
                 }
             }
             sb.Append("}");
