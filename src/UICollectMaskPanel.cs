@@ -317,6 +317,11 @@ public class UICollectMaskPanel : BaseView
         }
         else
         {
+            // At stage 2 the doubled amount is granted here, or above in edit-test mode.
+            if (!GameController._instance.m_EditTest)
+            {
+                UnityADSClass.m_Instance.OfflineCollectDouble(2);
+            }
             SDKSupervisorDemo.GADesignEvent(mGameData.buriedJsonData["click_offlinex5_collect_behave"]);
             multiple = 0;
         }

@@ -81,15 +81,19 @@ public class StateTests : Fresh
         Assert.Empty(Errors);
     }
 
-    [Fact]
-    public void AfterAnHourAwayTheCollectPanelOffersTheEarningsCollectDoubleThenX5()
+    const string Panel = "Canvas/UICollectMaskPanel/Tween/GoldCollectPanel/";
+
+    /// <summary>
+    /// Plays with one ball, puts the phone down for an hour and opens the game again, which shows
+    /// the collect panel; returns what the game earned a second.
+    /// </summary>
+    float BackAfterAnHour()
     {
         Start();
         Program.Run("click " + Balls + "BallItem(Clone)[1]/_ItemButton");
         Player.Frames(300);
         Program.Run("pause");
         JObject saved = Saved(s => s["_TotalDamage"].Value<float>() > 0f);
-        float perSecond = saved["_TotalDamage"].Value<float>();
         // An hour away, as the game's own save holds it after the phone was put down.
         saved["version"] = DateTime.Now.AddHours(-1).ToString();
         File.WriteAllText(SaveFile, saved.ToString());
@@ -97,7 +101,13 @@ public class StateTests : Fresh
         // The app was ended in the background, as a phone ends it, and is opened again.
         Player.Reset();
         Start();
-        const string Panel = "Canvas/UICollectMaskPanel/Tween/GoldCollectPanel/";
+        return saved["_TotalDamage"].Value<float>();
+    }
+
+    [Fact]
+    public void AfterAnHourAwayTheCollectPanelOffersTheEarningsCollectDoubleThenX5()
+    {
+        float perSecond = BackAfterAnHour();
         Player.Frames(200);
         float earned = UserData.instance._TotalDamage;
         Assert.Equal(perSecond * 2f * 3.6f, earned, 1);
@@ -115,6 +125,24 @@ public class StateTests : Fresh
         Assert.Equal(earned * 5f, UserData.instance.gold, 1);
         Assert.Equal(1, UserData.instance.goldIndex);
         Assert.Equal(0f, UserData.instance._TotalDamage);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void CollectAtTheX5OfferBanksTheEarningsDoubled()
+    {
+        BackAfterAnHour();
+        Player.Frames(200);
+        float earned = UserData.instance._TotalDamage;
+        Program.Run("click " + Panel + "DoubleGoldButton");
+        Assert.Equal("X 5", Shown(Panel + "DoubleGoldButton/Text"));
+
+        Program.Run("click " + Panel + "CollectButton");
+        Player.Frames(120);
+
+        Assert.Null(GameObject.Find("Canvas/UICollectMaskPanel"));
+        Assert.Equal(earned * 2f, UserData.instance.gold, 1);
+        Assert.Equal(1, UserData.instance.goldIndex);
         Assert.Empty(Errors);
     }
 
