@@ -346,7 +346,9 @@ public class UICollectMaskPanel : BaseView
     }
     private void DoubleCollectOnClick()
     {
-        SetTimerTarGet(0);
+        // A target just above 0 ends a running count-up on the next frame, which shows the full
+        // amount and unlocks collect and close, whatever the ad then does.
+        SetTimerTarGet(0.01f);
         if (GameController._instance.m_EditTest)
         {
             if (multiple == 2)

@@ -129,6 +129,32 @@ public class StateTests : Fresh
     }
 
     [Fact]
+    public void ADoubleSkippedWhileTheCoinsCountUpStillLetsThePlayerCollect()
+    {
+        BackAfterAnHour();
+        Player.Frames(60);
+        Environment.SetEnvironmentVariable("ADS_STANDIN", "fail");
+        try
+        {
+            Program.Run("click " + Panel + "DoubleGoldButton");
+            Player.Frames(5);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("ADS_STANDIN", null);
+        }
+        float earned = UserData.instance._TotalDamage;
+        Assert.Equal(GameMain.instance.GetCompanyStr(earned, 1), Shown(Panel + "GoldText"));
+
+        Program.Run("click " + Panel + "CollectButton");
+        Player.Frames(120);
+
+        Assert.Null(GameObject.Find("Canvas/UICollectMaskPanel"));
+        Assert.Equal(earned, UserData.instance.gold, 1);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
     public void CollectAtTheX5OfferBanksTheEarningsDoubled()
     {
         BackAfterAnHour();
