@@ -347,8 +347,8 @@ public class UIBottomPanel : MonoBehaviour
             }
             else if (ReturnID() == 2)
             {
-                //如果是设置栏则插入PartitionItem
-                if (_ID != 3)
+                //如果是商店栏则插入PartitionItem
+                if (_ID == 3)
                 {
                     //如果是列表群
                     for (int insertIndex = 0; insertIndex < _PartitionItemIndex.Length; insertIndex++)
@@ -369,7 +369,7 @@ public class UIBottomPanel : MonoBehaviour
 
                 item = Instantiate(_ShopAndSettingItem, _Content.transform);
                 //如果是商店界面
-                if (_ID != 3)
+                if (_ID == 3)
                 {
                     item._ItemImage.sprite = GetShopImage(itemIndex);
                     item._ItemNameText.text = GameResInfo.instance.ShopInfo[itemIndex].content;
