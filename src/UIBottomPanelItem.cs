@@ -123,8 +123,9 @@ public class UIBottomPanelItem : MonoBehaviour
             }
         }
 
-        // When the timer finishes after a press (not a release), the hold counts as a purchase.
-        // Spending happens here, not in the click handler.
+        // When the timer finishes after a press (not a release), the hold counts as one purchase,
+        // and a zero target keeps it from repeating. Spending happens here, not in the click
+        // handler.
         if (m_Timer.HasTarget() && m_Timer.ReachTarget())
         {
             if (!m_IsDownEffect)
@@ -172,16 +173,17 @@ public class UIBottomPanelItem : MonoBehaviour
                             GameMain.instance.uiMain.UpdateTopPanelInfo();
                             GameMain.instance.PlayButtonAudio();
                         }
-                    }
-                    else
-                    {
-                        for (int i = 0; i < _ItemButton.transform.childCount; i++)
+                        else
                         {
-                            var currentT = _ItemButton.transform.GetChild(i).transform;
-                            currentT.localPosition = new Vector2(currentT.localPosition.x, itemButtonTransformY);
+                            for (int i = 0; i < _ItemButton.transform.childCount; i++)
+                            {
+                                var currentT = _ItemButton.transform.GetChild(i).transform;
+                                currentT.localPosition = new Vector2(currentT.localPosition.x, itemButtonTransformY);
+                            }
                         }
                     }
                 }
+                SetTimerTarget(0.0f);
             }
             else
             {
