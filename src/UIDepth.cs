@@ -17,8 +17,10 @@ public class UIDepth : MonoBehaviour
 			Canvas canvas = GetComponent<Canvas>();
 			if (canvas == null)
 			{
-				// A Canvas is added when missing so the override can apply.
+				// A Canvas is added when missing so the override can apply, with a raycaster so that
+				// what lies under it still takes clicks and touches.
 				canvas = gameObject.AddComponent<Canvas>();
+				gameObject.AddComponent<GraphicRaycaster>();
 			}
 			canvas.overrideSorting = true;
 			canvas.sortingOrder = order;

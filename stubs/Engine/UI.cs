@@ -228,4 +228,5 @@ namespace UnityEngine.UI
 
     public class HorizontalLayoutGroup : MonoBehaviour { }
     public class ContentSizeFitter : MonoBehaviour { }
+    public class GraphicRaycaster : MonoBehaviour { }
 }
