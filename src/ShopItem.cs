@@ -191,7 +191,7 @@ public class ShopItem : MonoBehaviour
         {
             // On rows 8 and 9 the diamond icon swaps depending on whether the button can be
             // pressed.
-            _diamondImage.sprite = buyButton.interactable == false ? ShowDiamond : HideDiamond;
+            _diamondImage.sprite = buyButton.interactable == false ? HideDiamond : ShowDiamond;
             _diamondImage.SetNativeSize();
         }
 
@@ -559,9 +559,8 @@ public class ShopItem : MonoBehaviour
     /// </summary>
     int JudgeTime()
     {
-        // The date key has no separators, e.g. 2024-1-15 becomes "2024115", so two different dates
-        // can give the same key.
-        string des = string.Concat(DateTime.Now.Year, string.Empty, DateTime.Now.Month, string.Empty, DateTime.Now.Day);
+        // The date key keeps separators, e.g. "2024-1-15", so no two dates give the same key.
+        string des = string.Concat(DateTime.Now.Year, "-", DateTime.Now.Month, "-", DateTime.Now.Day);
         if (!(userData.dateTimeStr == null || userData.dateTimeStr.Equals(string.Empty)))
         {
             if (des == userData.dateTimeStr)
