@@ -382,9 +382,7 @@ public class UIBossAwardPanel : MonoBehaviour
     void TweenToPosition<T>(T _myObj, T _target, float _animationTime) where T : Component
 
     {
-        // Uses the animationTime field rather than the _animationTime parameter. The same holds in
-        // TweenToAlpha and TweenToNumerical.
-        DOTween.To(() => _myObj.transform.localPosition, x => _myObj.transform.localPosition = x, _target.transform.localPosition, animationTime);
+        DOTween.To(() => _myObj.transform.localPosition, x => _myObj.transform.localPosition = x, _target.transform.localPosition, _animationTime);
     }
 
     /// <summary>
@@ -394,19 +392,19 @@ public class UIBossAwardPanel : MonoBehaviour
     {
 
         if (_myImage != null)
-            DOTween.To(() => _myImage.color, x => _myImage.color = x, _colorImage, animationTime).OnComplete(() =>
+            DOTween.To(() => _myImage.color, x => _myImage.color = x, _colorImage, _animationTime).OnComplete(() =>
             {
                 _finish?.Invoke();
             });
         if (_myText != null)
-            DOTween.To(() => _myText.color, x => _myText.color = x, _colorText, animationTime).OnComplete(() =>
+            DOTween.To(() => _myText.color, x => _myText.color = x, _colorText, _animationTime).OnComplete(() =>
             {
                 _finish?.Invoke();
             });
     }
     void TweenToNumerical(Text _myText, float _myValue, float _targetVaule, float _animationTime, CommonWorkFlow.Callback _finish = null)
     {
-        DOTween.To(() => _myValue, x => _myValue = x, _targetVaule, animationTime).OnUpdate(() =>
+        DOTween.To(() => _myValue, x => _myValue = x, _targetVaule, _animationTime).OnUpdate(() =>
         {
             _myText.text = _myValue.ToString();
         }).OnComplete(() =>
