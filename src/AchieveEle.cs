@@ -282,6 +282,7 @@ public class AchieveEle : MonoBehaviour
 
         if (GameController._instance.m_EditTest)
         {
+            _uIMain.m_AddADSGold = m_AddGold * ADSMultiple;
             _uIMain.m_AddADSGoldIndex = m_AddGoldIndex;
             _uIMain.m_AddADSDiamond = (int)(m_AddDiamond * ADSMultiple);
             _uIMain.m_StartPostion = Gift_Text.transform.position;
