@@ -64,10 +64,11 @@ public class UIBottomToggle : MonoBehaviour {
 
     void ToggleValueChanged(bool isOn)
     {
-        GameSoundManager._Ins.PlaySound("ClickTag", 1.0f);
-        // Handled only for the toggle being turned on. Group exclusivity turns the others off.
+        // Handled only for the toggle being turned on, so the click sounds once a switch. Group
+        // exclusivity turns the others off.
         if (isOn)
         {
+            GameSoundManager._Ins.PlaySound("ClickTag", 1.0f);
 
             for (int i = 0; i < _ToggleList.Count; i++)
             {

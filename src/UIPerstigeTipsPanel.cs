@@ -52,7 +52,7 @@ public class UIPerstigeTipsPanel : BaseView
         });
         m_CancelButton.onClick.AddListener(delegate ()
         {
-            ShowButtoneGlow(0);
+            ShowButtoneGlow(1);
             GameController._instance.pm.CloseCurrentPanel();
         });
         m_CloseButton.onClick.AddListener(delegate ()
