@@ -317,6 +317,11 @@ public class UICollectMaskPanel : BaseView
         }
         else
         {
+            // At stage 2 the doubled amount is granted here, or above in edit-test mode.
+            if (!GameController._instance.m_EditTest)
+            {
+                UnityADSClass.m_Instance.OfflineCollectDouble(2);
+            }
             SDKSupervisorDemo.GADesignEvent(mGameData.buriedJsonData["click_offlinex5_collect_behave"]);
             multiple = 0;
         }
@@ -341,7 +346,9 @@ public class UICollectMaskPanel : BaseView
     }
     private void DoubleCollectOnClick()
     {
-        SetTimerTarGet(0);
+        // A target just above 0 ends a running count-up on the next frame, which shows the full
+        // amount and unlocks collect and close, whatever the ad then does.
+        SetTimerTarGet(0.01f);
         if (GameController._instance.m_EditTest)
         {
             if (multiple == 2)
