@@ -1,7 +1,7 @@
 /*
  * Loads the game's configuration once at startup and keeps it in the static instance. Load first
  * reads the GameResInfo resource with JsonUtility, which fills the version field. It then parses
- * each bundled CSV table through CvsData into a typed list. InitDic then builds lookups from those
+ * each bundled CSV table through CsvData into a typed list. InitDic then builds lookups from those
  * lists, so Init must run before anything reads instance, LanguageDIC or GameLanguageDataDIC.
  * UpdateUnLockBallData later copies each ball's islock flag into UserData by list position.
  */
@@ -110,30 +110,30 @@ public class GameResInfo
         var gameResInfo = JsonUtility.FromJson<GameResInfo>(text.text);
 
         text = Resources.Load<TextAsset>(RES_BALLBODYDATA_PATH);
-        // CvsData maps each CSV column to the field of the same name in the row type.
-        gameResInfo.BallBodyData = new GameBasic.IO.CvsData(text.text).Parse<BallBodyData>().datas;
+        // CsvData maps each CSV column to the field of the same name in the row type.
+        gameResInfo.BallBodyData = new GameBasic.IO.CsvData(text.text).Parse<BallBodyData>().datas;
 
         text = Resources.Load<TextAsset>(RES_BIGBALLBODYDATA_PATH);
-        gameResInfo.BigBallBodyData = new GameBasic.IO.CvsData(text.text).Parse<BigBallBodyData>().datas;
+        gameResInfo.BigBallBodyData = new GameBasic.IO.CsvData(text.text).Parse<BigBallBodyData>().datas;
 
         text = Resources.Load<TextAsset>(RES_COMPANYDATA_PATH);
-        gameResInfo.CompanyData = new GameBasic.IO.CvsData(text.text).Parse<CompanyData>().datas;
+        gameResInfo.CompanyData = new GameBasic.IO.CsvData(text.text).Parse<CompanyData>().datas;
 
         text = Resources.Load<TextAsset>(RES_GAININFO_PATH);
-        gameResInfo.GainInfo = new GameBasic.IO.CvsData(text.text).Parse<GainInfo>().datas;
+        gameResInfo.GainInfo = new GameBasic.IO.CsvData(text.text).Parse<GainInfo>().datas;
 
         text = Resources.Load<TextAsset>(RES_SHIPINFO_PATH);
-        gameResInfo.ShopInfo = new GameBasic.IO.CvsData(text.text).Parse<ShopInfo>().datas;
+        gameResInfo.ShopInfo = new GameBasic.IO.CsvData(text.text).Parse<ShopInfo>().datas;
 
         text = Resources.Load<TextAsset>(RES_GAMELANGUAGEDATA_PATH);
-        gameResInfo.GameLanguageData = new GameBasic.IO.CvsData(text.text).Parse<GameLanguageData>().datas;
+        gameResInfo.GameLanguageData = new GameBasic.IO.CsvData(text.text).Parse<GameLanguageData>().datas;
 
         text = Resources.Load<TextAsset>(RES_GAMEACHIEVE_PATH);
-        gameResInfo.GameAchieveData = new GameBasic.IO.CvsData(text.text).Parse<AchieveData>().datas;
+        gameResInfo.GameAchieveData = new GameBasic.IO.CsvData(text.text).Parse<AchieveData>().datas;
 
 
         text = Resources.Load<TextAsset>(RES_GAMEBOUNS_PATH);
-        gameResInfo.GameBounsData = new GameBasic.IO.CvsData(text.text).Parse<BounsData>().datas;
+        gameResInfo.GameBounsData = new GameBasic.IO.CsvData(text.text).Parse<BounsData>().datas;
         return gameResInfo;
     }
 

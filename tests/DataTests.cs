@@ -8,17 +8,17 @@ public class DataTests : Fresh
     [Fact]
     public void CsvTableBecomesTypedRows()
     {
-        var rows = new CvsData("id,cnname,enname,islock,size\r\n3,红球,Red,1,0.75\r\n4,蓝球,Blue,0,1.5\r\n").Parse<BallBodyData>().datas;
+        var rows = new CsvData("id,cnname,enname,islock,size\r\n3,红球,Red,1,0.75\r\n4,蓝球,Blue,0,1.5\r\n").Parse<BallBodyData>().datas;
 
         Assert.Equal(2, rows.Count);
         Assert.Equal(3, rows[0].id);
         Assert.Equal("Red", rows[0].enname);
         Assert.True(rows[0].islock);
         Assert.Equal(1.5f, rows[1].size);
-        Assert.Equal("{\"datas\":[{\"id\":3,\"enname\":\"Red\"}]}", new CvsData("id,enname\r\n3,Red\r\n").ToJason());
+        Assert.Equal("{\"datas\":[{\"id\":3,\"enname\":\"Red\"}]}", new CsvData("id,enname\r\n3,Red\r\n").ToJson());
 
         // A long id stays whole, and a quote or a backslash in a text stays as it is.
-        var quoted = new CvsData("id,enname\r\n123456789,Say \"hi\" \\o/\r\n").Parse<BallBodyData>().datas[0];
+        var quoted = new CsvData("id,enname\r\n123456789,Say \"hi\" \\o/\r\n").Parse<BallBodyData>().datas[0];
         Assert.Equal(123456789, quoted.id);
         Assert.Equal("Say \"hi\" \\o/", quoted.enname);
     }

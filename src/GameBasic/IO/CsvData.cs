@@ -1,6 +1,6 @@
 /*
  * Turns CSV text into typed lists by rewriting it as JSON that Unity's JsonUtility can read. The
- * constructor splits the text into a header row and data rows. ToJason builds
+ * constructor splits the text into a header row and data rows. ToJson builds
  * {"datas":[{...},...]}, and Parse<T> deserializes that into JsonArray<T>.
  */
 using SimpleJson;
@@ -11,12 +11,12 @@ using UnityEngine;
 
 namespace GameBasic.IO
 {
-    public class CvsData
+    public class CsvData
     {
         public string[] columnName;
         public string[][] rows;
 
-        public CvsData(string data)
+        public CsvData(string data)
         {
             string[] lines = data.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
             columnName = lines[0].Split(',');
@@ -32,22 +32,22 @@ namespace GameBasic.IO
 
         public T Parse<T>(int row)
         {
-            return JsonUtility.FromJson<T>(ToJason(row));
+            return JsonUtility.FromJson<T>(ToJson(row));
         }
 
         public JsonArray<T> Parse<T>()
         {
-            return JsonUtility.FromJson<JsonArray<T>>(ToJason());
+            return JsonUtility.FromJson<JsonArray<T>>(ToJson());
         }
 
-        public string ToJason(int row)
+        public string ToJson(int row)
         {
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
 
             return sb.ToString();
         }
 
-        public string ToJason()
+        public string ToJson()
         {
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             // JsonUtility cannot read a top-level array, so the rows are wrapped in an object
@@ -98,7 +98,7 @@ namespace GameBasic.IO
     public class JsonArray<T>
     {
         /// <summary>
-        /// This must equal the name of the datas field, because ToJason uses it as the wrapper key.
+        /// This must equal the name of the datas field, because ToJson uses it as the wrapper key.
         /// </summary>
         public const string ARRAY_NAME = "datas";
 
