@@ -37,7 +37,7 @@ public class BallBody : BallParent
 			GameObject obj = GameMain.instance.worldRoot.ballEffect[_BallID-1];
 			if(obj != null)
 			{
-				_BigBallEffect = UnityEngine.Object.Instantiate (obj, transform.position, transform.rotation) as GameObject;
+				_BigBallEffect = UnityEngine.Object.Instantiate (obj, transform.position, transform.rotation);
 				_BigBallEffect.SetActive (true);
 				_BigBallEffect.transform.parent = transform;
 				_BigBallEffect.transform.localScale = Vector3.one;
@@ -74,7 +74,7 @@ public class BallBody : BallParent
 
 	public void UpdateBallInfo()
 	{
-		_Level = (int)UserData.instance.currentBallLevel[_BallID];
+		_Level = UserData.instance.currentBallLevel[_BallID];
 
 		_Damage = UserData.instance.currentBallDamage [_BallID];
 		_DamageIndex = UserData.instance.currentBallDamageIndex [_BallID];

@@ -28,12 +28,12 @@ public class BigBallBody : BallParent
 		{
 			// The effect prefab path is built from _BallID, so every big ball ID needs a matching
 			// prefab.
-			_BigBallEffect = Resources.Load<GameObject> (string.Concat("Prefabs/BigBallEffect/BigBallEffect_",_BallID )) as GameObject;
+			_BigBallEffect = Resources.Load<GameObject> (string.Concat("Prefabs/BigBallEffect/BigBallEffect_",_BallID ));
 			Vector3 boomRotation = transform.rotation.eulerAngles;
 			// The effect is tilted by -90 degrees on x so it lies in the 2D plane while keeping
 			// the ball's other rotation.
 			boomRotation.x = -90f;
-			GameObject temp_BigBallEffect = UnityEngine.Object.Instantiate (_BigBallEffect, transform.position, Quaternion.Euler(boomRotation)) as GameObject;
+			GameObject temp_BigBallEffect = UnityEngine.Object.Instantiate (_BigBallEffect, transform.position, Quaternion.Euler(boomRotation));
 			temp_BigBallEffect.transform.parent = transform;
 			temp_BigBallEffect.transform.localScale = Vector3.one;
 			// The trigger collider and Radius both take damageRadius from the same table entry, so
@@ -77,7 +77,7 @@ public class BigBallBody : BallParent
 
 	public void UpdateBigBallInfo()
 	{
-		_Level = (int)UserData.instance.currentBigBallLevel[_BallID];
+		_Level = UserData.instance.currentBigBallLevel[_BallID];
 		_Damage = UserData.instance.currentBigBallDamage [_BallID];
 		_DamageIndex = UserData.instance.currentBigBallDamageIndex [_BallID];
 		_Cost = UserData.instance.currentBigBallCost [_BallID];

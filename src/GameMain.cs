@@ -138,7 +138,7 @@ public class GameMain : MonoBehaviour
 			{
 				timeScale = 1;
 			}
-			Time.timeScale = (float)timeScale;
+			Time.timeScale = timeScale;
 		}
 	}
 
@@ -1092,7 +1092,7 @@ public class GameMain : MonoBehaviour
 	/// </summary>
 	public void CurrengGoldSaveInUserData(int doubel = 1)
 	{
-		this.userdata.gold = MathfExpand.ADD(this.userdata.gold, this.userdata.goldIndex, this._currentGold * (float)doubel, this._currentGoldIndex);
+		this.userdata.gold = MathfExpand.ADD(this.userdata.gold, this.userdata.goldIndex, this._currentGold * doubel, this._currentGoldIndex);
 		this.userdata.goldIndex = MathfExpand.ADDIndex;
 		this.userdata.currentCollect = 0f;
 		this.userdata.currentCollectIndex = 0;

@@ -236,7 +236,7 @@ public class TechnologyItem : MonoBehaviour
             {
                 // Clamps a negative count back to zero before showing the countdown.
                 userdata.currentfreeCount = 0;
-                _ItemButText.text = GameMain.instance.FloatInHMS((float)(userdata.freeRefreshTime));
+                _ItemButText.text = GameMain.instance.FloatInHMS(userdata.freeRefreshTime);
                 _ItemButton.interactable = false;
             }
         }

@@ -460,7 +460,7 @@ public class UIMain : BaseView
         // Screens narrower than 0.56 width/height (for example 1125x2436 ≈ 0.46) use the
         // full-screen point layouts; all others use the 1080 layouts. The CommonPoint load above
         // is always replaced by one of these two.
-        if((float)Screen.width /(float) Screen.height < 0.56f)
+        if((float)Screen.width / Screen.height < 0.56f)
         {
             AllPointGroups = Resources.LoadAll<Transform>("Prefabs/PointGroups/FullscreenPoint");
         }

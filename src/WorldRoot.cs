@@ -818,7 +818,7 @@ public class WorldRoot : MonoBehaviour
         {
             if (i != 0 && userdata.unlockBall[i] == false)
             {
-                BallBody _Tmp = (BallBody)Instantiate(GameMain.instance._BallBody, Vector3.zero, Quaternion.identity);
+                BallBody _Tmp = Instantiate(GameMain.instance._BallBody, Vector3.zero, Quaternion.identity);
                 _Tmp.transform.parent = _BallList.transform;
                 _Tmp._Sprite.sprite = PPTextureManage.getInstance().LoadAtlasSprite("TexturesOnLoad/BallImageGroup", "Ball_" + i);
                 _Tmp._BallID = i;
@@ -836,7 +836,7 @@ public class WorldRoot : MonoBehaviour
 
             if (userdata.unlockBigBall[i] == false)
             {
-                BigBallBody _Tmp = (BigBallBody)Instantiate(GameMain.instance._BigBallBody, Vector3.zero, Quaternion.identity);
+                BigBallBody _Tmp = Instantiate(GameMain.instance._BigBallBody, Vector3.zero, Quaternion.identity);
                 _Tmp.transform.parent = _BigBallList.transform;
                 _Tmp._Sprite.sprite = PPTextureManage.getInstance().LoadAtlasSprite("TexturesOnLoad/BallImageGroup", "BigBall_" + i);
                 _Tmp._BallID = i;
@@ -1653,7 +1653,7 @@ public class WorldRoot : MonoBehaviour
 
         _ClickCostIndex = MathfExpand.GetIndex(_ClickCost, _ClickCostIndex);
 
-        _ClickCost = MathfExpand.AsFloat((float)_ClickCost);
+        _ClickCost = MathfExpand.AsFloat(_ClickCost);
 
 
         UserData.instance.currentBallLevel[0] = _ClickLevel;
