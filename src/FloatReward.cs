@@ -131,34 +131,34 @@ public class FloatReward : MonoBehaviour
 
     void ButtonText()
     {
-        string Text_1 = string.Empty, Text_2 = string.Empty;
+        string powerText = string.Empty, timeText = string.Empty;
 
         // The button offers the next level, one step ahead of the multiplier currently in effect.
-        string timee = (AddTime / 60).ToString("0.00");
+        string addMinutes = (AddTime / 60).ToString("0.00");
 
         switch (UserData.instance.Bouns_powerLevel)
         {
             case 0:
-                Text_1 = "Bullet Power X2";
-                Text_2 = "for " + timee + "min";
+                powerText = "Bullet Power X2";
+                timeText = "for " + addMinutes + "min";
                 break;
             case 1:
 
-                Text_1 = "Bullet Power X2.5";
+                powerText = "Bullet Power X2.5";
                 // Shows time left as m:ss plus the time the next video adds, e.g. 130 seconds
                 // reads "2:10 + 1.67min".
-                Text_2 = "for " + (int)(UserData.instance.Bouns_DieTime) / 60 + ":" + ((int)(UserData.instance.Bouns_DieTime) % 60).ToString("00") + " + " + timee + "min";
+                timeText = "for " + (int)(UserData.instance.Bouns_DieTime) / 60 + ":" + ((int)(UserData.instance.Bouns_DieTime) % 60).ToString("00") + " + " + addMinutes + "min";
                 break;
 
             default:
 
-                Text_1 = "Bullet Power X3";
+                powerText = "Bullet Power X3";
 
-                Text_2 = "for " + (int)(UserData.instance.Bouns_DieTime) / 60 + ":" + ((int)(UserData.instance.Bouns_DieTime) % 60).ToString("00") + " + " + timee + "min";
+                timeText = "for " + (int)(UserData.instance.Bouns_DieTime) / 60 + ":" + ((int)(UserData.instance.Bouns_DieTime) % 60).ToString("00") + " + " + addMinutes + "min";
                 break;
         }
-        Bouns_Power_text.text = Text_1;
+        Bouns_Power_text.text = powerText;
 
-        Bouns_Time_text.text = Text_2;
+        Bouns_Time_text.text = timeText;
     }
 }

@@ -38,7 +38,7 @@ public class FrozenStar : MonoBehaviour
     private float MaxTime = 45f;
     private float WaitTime = 30f;
 
-    private bool firs = true;
+    private bool firstStar = true;
 
     List<Sprite> FrozenStarSpriteList = new List<Sprite>();
 
@@ -47,7 +47,7 @@ public class FrozenStar : MonoBehaviour
     {
         // Parks the star off-screen until a block is frozen.
         Frozenstar_Parent.position = Vector3.one * 2000f;
-        firs = true;
+        firstStar = true;
     }
 
     void Update()
@@ -105,7 +105,7 @@ public class FrozenStar : MonoBehaviour
         SDKSupervisorDemo.GADesignEvent(mGameData.buriedJsonData["frozen_appear"]);
         // The hand hint shows 3 s after the first star. Later stars show it after the larger of
         // the two halves, 22.5 s. Recovery follows at the larger of MaxTime and WaitTime, 45 s.
-        Invoke("ShowHandle", ((!firs) ? ((MaxTime / 2 > WaitTime / 2) ? MaxTime / 2 : WaitTime / 2) : 3f));
+        Invoke("ShowHandle", ((!firstStar) ? ((MaxTime / 2 > WaitTime / 2) ? MaxTime / 2 : WaitTime / 2) : 3f));
         Invoke("Recovery", ((MaxTime > WaitTime) ? MaxTime : WaitTime));
     }
 
@@ -147,11 +147,11 @@ public class FrozenStar : MonoBehaviour
             {
                 // Stage = HP / 4 with four sprites: HP 0–3 gives stage 0 and 12–15 gives stage 3.
                 // HP 16 gives 4, which the bound check skips.
-                int ii = HP / FrozenStarSpriteList.Count;
+                int stage = HP / FrozenStarSpriteList.Count;
                
-                if (ii!= spriteID && ii < FrozenStarSpriteList.Count)
+                if (stage!= spriteID && stage < FrozenStarSpriteList.Count)
                 {
-                    spriteID = ii;
+                    spriteID = stage;
                     _SquareSprite.sprite = FrozenStarSpriteList[spriteID];
                      
                 }              
@@ -172,7 +172,7 @@ public class FrozenStar : MonoBehaviour
           
 
         }
-        firs = false;
+        firstStar = false;
     }
 
     //恢复
@@ -209,16 +209,16 @@ public class FrozenStar : MonoBehaviour
         // rvalue is 0.3 per level, so level 30 gives 9.
         float rvalue = UserData.instance.level / 10f * 3f;
         
-       // Range with ints excludes 11, so ff is 4 to 10. The bump below can lift it to 11, e.g.
-       // rvalue 9 with ff 8 gives 9.
-       int ff = UnityEngine.Random.Range(4, 11);
-        if(rvalue - ff > 0.5f)
+       // Range with ints excludes 11, so diamondCount is 4 to 10. The bump below can lift it to
+       // 11, e.g. rvalue 9 with diamondCount 8 gives 9.
+       int diamondCount = UnityEngine.Random.Range(4, 11);
+        if(rvalue - diamondCount > 0.5f)
         {
-            ff += 1;
+            diamondCount += 1;
         }
 
-        GameMain.instance.uiMain.LerpUpGameGold(ff, 3f);
-        GameMain.instance.worldRoot.StartDiamondsEffect(ff, this.transform.position, GameMain.instance.uiMain.m_TopGameGold.transform.position);
+        GameMain.instance.uiMain.LerpUpGameGold(diamondCount, 3f);
+        GameMain.instance.worldRoot.StartDiamondsEffect(diamondCount, this.transform.position, GameMain.instance.uiMain.m_TopGameGold.transform.position);
     }
 
     void OnCollisionEnter2D(Collision2D other)

@@ -50,9 +50,9 @@ public class SecretUI : MonoBehaviour
             case 8:
                 // Each press toggles between msg1 and msg2, so the two messages never show
                 // together.
-                bool b1 = startUI.transform.Find("askbg").Find("msg1").gameObject.activeSelf;
-                startUI.transform.Find("askbg").Find("msg1").gameObject.SetActive(!b1);
-                startUI.transform.Find("askbg").Find("msg2").gameObject.SetActive(b1);
+                bool msg1Shown = startUI.transform.Find("askbg").Find("msg1").gameObject.activeSelf;
+                startUI.transform.Find("askbg").Find("msg1").gameObject.SetActive(!msg1Shown);
+                startUI.transform.Find("askbg").Find("msg2").gameObject.SetActive(msg1Shown);
 
                 break;
             //2:询问弹窗-同意

@@ -263,7 +263,7 @@ public class UIBossAwardPanel : MonoBehaviour
     }
     private void ButtonExecutionEvent()
     {
-        Random2();
+        ShuffleMultiples();
         for (int i = 0; i < giftInfoText.Length; i++)
         {
             float count = GameMain.instance.worldRoot.bossItem._StartHP * 0.5f * arr[i];
@@ -304,7 +304,7 @@ public class UIBossAwardPanel : MonoBehaviour
     }
 
     int[] arr;
-    private void Random2()
+    private void ShuffleMultiples()
     {
         // The multipliers 1, 2 and 3 are always present exactly once. Only their slot order
         // changes.

@@ -847,10 +847,10 @@ public class UIBottomPanel : MonoBehaviour
             if (userdata.tapXSixTime > 0)
             {
                 float damage = userdata.currentBallDamage[index] * 6;
-                int index2 = MathfExpand.GetIndex(damage, userdata.currentBallDamageIndex[index]);
+                int damageIndex = MathfExpand.GetIndex(damage, userdata.currentBallDamageIndex[index]);
                 damage = MathfExpand.AsFloat(damage);
 
-                _BallItemList[index]._ItemDamageText.text = GameMain.instance.GetCompanyStr(damage, index2);
+                _BallItemList[index]._ItemDamageText.text = GameMain.instance.GetCompanyStr(damage, damageIndex);
             }
             else
             {

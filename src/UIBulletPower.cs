@@ -140,8 +140,8 @@ public class UIBulletPower : BaseView
         // Guide step 10 grants the reward directly, with no ad shown.
         if (UserData.instance.newPlayerIndexCount == 10)
         {
-            bool c = GameMain.instance._newPlayerGuide.BulletPowerClick(0);
-            if (c)
+            bool stepDone = GameMain.instance._newPlayerGuide.BulletPowerClick(0);
+            if (stepDone)
             {
                 GameController._instance.pm.CloseCurrentPanel();
             }
@@ -309,8 +309,8 @@ public class UIBulletPower : BaseView
         }
         string CountSTR = string.Empty;
         // Example: 125 seconds gives "02:05"; minutes are not capped at 99.
-        int mM = (int)UserData.instance.Bouns_DieTime / 60;
-        CountSTR = mM.ToString("00") + ":" + ((int)UserData.instance.Bouns_DieTime % 60).ToString("00");
+        int minutes = (int)UserData.instance.Bouns_DieTime / 60;
+        CountSTR = minutes.ToString("00") + ":" + ((int)UserData.instance.Bouns_DieTime % 60).ToString("00");
         SilderText.text = CountSTR;
         // Lerp(0, 1, x) clamps Completion to 0..1, so the bar drains from full to empty.
         SilderBar.fillAmount = 1 - Mathf.Lerp(0, 1, BulletPowerHelp.instance.Completion());
@@ -352,37 +352,37 @@ public class UIBulletPower : BaseView
         {
             ADSButton_Pic.gameObject.SetActive(true);
         }
-        float tt = 78;
+        float arrowAngle = 78;
         switch (level)
         {
             case 0:
-                tt = 78;
+                arrowAngle = 78;
                 AddTime = MinAddTime*2;
                 // At level 0 the ad button's icon is hidden.
                 ADSButton_Pic.gameObject.SetActive(false);
                 break;
             case 1:
-                tt = 46;
+                arrowAngle = 46;
                 AddTime = MinAddTime * 3;
                 break;
             case 2:
-                tt = 0;
+                arrowAngle = 0;
                 AddTime = MinAddTime * 4;
                 break;
             case 3:
-                tt = -46;
+                arrowAngle = -46;
                 AddTime = MinAddTime * 5;
                 break;
             case 4:
-                tt = -78;
+                arrowAngle = -78;
                 AddTime = MaxAddTime;
                 break;
             case 5:
-                tt = -94;
+                arrowAngle = -94;
                 AddTime = MaxAddTime;
                 break;
             default:
-                tt = -94;
+                arrowAngle = -94;
                 AddTime = MaxAddTime;
                 break;
         }
@@ -390,12 +390,12 @@ public class UIBulletPower : BaseView
         // here.
         if (level > 5)
         {
-            Arrow.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, tt));
+            Arrow.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, arrowAngle));
             Arrow.speed = 1;
         }
         else
         {
-            Tween tween = Arrow.transform.DOLocalRotate(new Vector3(0, 0, tt), 0.5f);
+            Tween tween = Arrow.transform.DOLocalRotate(new Vector3(0, 0, arrowAngle), 0.5f);
             tween.SetEase(Ease.InOutCubic);
             tween.OnStart(() =>
             {

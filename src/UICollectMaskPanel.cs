@@ -248,10 +248,10 @@ public class UICollectMaskPanel : BaseView
                 {
                     // AsForFloat returns the mantissa and leaves the matching exponent in
                     // MathfExpand.MathfForIndex, so the two must be read together in this order.
-                    float temp = (MathfExpand.AsForFloat(UserData.instance._TotalDamage * (1 + 0.5f * multiple), UserData.instance._TotalDamageIndex));
-                    int temp1 = MathfExpand.MathfForIndex;
-                    _currentChangeGold = Mathf.Lerp(0, temp, time.Completion);
-                    _currentChangeGoldIndex = temp1;
+                    float totalGold = (MathfExpand.AsForFloat(UserData.instance._TotalDamage * (1 + 0.5f * multiple), UserData.instance._TotalDamageIndex));
+                    int totalGoldIndex = MathfExpand.MathfForIndex;
+                    _currentChangeGold = Mathf.Lerp(0, totalGold, time.Completion);
+                    _currentChangeGoldIndex = totalGoldIndex;
                     _GoldText.text = GameMain.instance.GetCompanyStr(_currentChangeGold, _currentChangeGoldIndex);
                 }
 

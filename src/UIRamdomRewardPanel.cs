@@ -263,13 +263,13 @@ public class UIRamdomRewardPanel : BaseView
 
         // The description key is the title followed by " Description". The explanation joins that
         // text, the amount in a green rich-text color tag and ENExplain2.
-        string Cstr = GameResInfo.instance.GameBounsData[BounsID].ENTitle;
-        string str1 = string.Empty;
-        if (GameResInfo.LanguageDIC.ContainsKey(Cstr + " Description"))
+        string title = GameResInfo.instance.GameBounsData[BounsID].ENTitle;
+        string description = string.Empty;
+        if (GameResInfo.LanguageDIC.ContainsKey(title + " Description"))
         {
-            str1 = GameMain.instance.GetGameLanguageText(Cstr + " Description");
+            description = GameMain.instance.GetGameLanguageText(title + " Description");
         }
-        m_ExplainText.text = str1 + "  <color=#05FB27>" + str + "</color>  " + GameResInfo.instance.GameBounsData[BounsID].ENExplain2;
+        m_ExplainText.text = description + "  <color=#05FB27>" + str + "</color>  " + GameResInfo.instance.GameBounsData[BounsID].ENExplain2;
     }
 
     /// <summary>

@@ -407,8 +407,8 @@ public class WorldRoot : MonoBehaviour
         // length comes from xOffset and yOffset, which are at most half a cell minus the block
         // radius.
         Vector2 pos = new Vector2(Random.Range(startXPos, uimain._CenterPanelBody.rect.width), Random.Range(uimain._BottomPanelBody.rect.height, uimain._CenterPanelBody.rect.height + uimain._BottomPanelBody.rect.height));
-        Vector2 wl = Camera.main.ScreenToWorldPoint(pos);
-        Vector2 normalVec2 = wl - Vector2.zero;
+        Vector2 worldPoint = Camera.main.ScreenToWorldPoint(pos);
+        Vector2 normalVec2 = worldPoint - Vector2.zero;
         Vector2 offsetxNormsl = normalVec2.normalized * xOffset;
         Vector2 offsetyNormsl = normalVec2.normalized * yOffset;
         m_BounsSuqare.position = new Vector3(m_BounsSuqare.transform.position.x + offsetxNormsl.x, m_BounsSuqare.transform.position.y + offsetyNormsl.y);
@@ -782,10 +782,10 @@ public class WorldRoot : MonoBehaviour
                 _BlockBody.m_IsClickHit = true;
                 // Tap damage is ×6 while tapXSixTime > 0. The product is renormalised: the index
                 // is taken before the float is scaled back.
-                float ff = (userdata.tapXSixTime > 0) ? UserData.instance.currentBallDamage[0] * 6 : UserData.instance.currentBallDamage[0];
-                int gg = MathfExpand.GetIndex(ff, UserData.instance.currentBallDamageIndex[0]);
-                ff = MathfExpand.AsFloat(ff);
-                _BlockBody.HitCast(ff, gg);
+                float damage = (userdata.tapXSixTime > 0) ? UserData.instance.currentBallDamage[0] * 6 : UserData.instance.currentBallDamage[0];
+                int damageIndex = MathfExpand.GetIndex(damage, UserData.instance.currentBallDamageIndex[0]);
+                damage = MathfExpand.AsFloat(damage);
+                _BlockBody.HitCast(damage, damageIndex);
 
                 GameSoundManager._Ins.PlaySound("TapPlanet");
             }
@@ -885,7 +885,7 @@ public class WorldRoot : MonoBehaviour
     /// <summary>
     /// Swaps each entry with a random one to mix big and small radii.
     /// </summary>
-    private void Random2()
+    private void ShuffleStarRadii()
     {
 
         for (int i = 0; i < starRadiuArray.Length; i++)
@@ -921,22 +921,22 @@ public class WorldRoot : MonoBehaviour
         {
             for (float j = 0; j < sectionCountX; j++)
             {
-                float xxx = p1.x + sectionWidth * i;
-                float yyy = p3.y + sectionHeight * j;
+                float cellX = p1.x + sectionWidth * i;
+                float cellY = p3.y + sectionHeight * j;
                 float xOffset = Random.Range(offsetwidthDistance / 2, offsetwidthDistance);
                 float yOffset = Random.Range(offsetHeigthDistance / 2, offsetHeigthDistance);
                 float startXPos = 0;
                 Vector2 pos = new Vector2(Random.Range(startXPos, uimain._CenterPanelBody.rect.width), Random.Range(uimain._BottomPanelBody.rect.height, uimain._CenterPanelBody.rect.height + uimain._BottomPanelBody.rect.height));
-                Vector2 wl = Camera.main.ScreenToWorldPoint(pos);
-                Vector2 normalVec2 = wl - Vector2.zero;
+                Vector2 worldPoint = Camera.main.ScreenToWorldPoint(pos);
+                Vector2 normalVec2 = worldPoint - Vector2.zero;
                 Vector2 offsetxNormsl = normalVec2.normalized * xOffset;
                 Vector2 offsetyNormsl = normalVec2.normalized * yOffset;
                 GameObject go = Instantiate(m_SquareBody, _SquarList.transform);
                 BlockBody _BlockBody = go.transform.Find("BallSquare").GetComponent<BlockBody>();
-                go.transform.position = new Vector3(xxx + sectionWidth / 2 + offsetxNormsl.x, yyy + sectionHeight / 2 + offsetyNormsl.y, 1);
+                go.transform.position = new Vector3(cellX + sectionWidth / 2 + offsetxNormsl.x, cellY + sectionHeight / 2 + offsetyNormsl.y, 1);
                 _BlockBody.m_BlockBody.gameObject.SetActive(false);
                 squareParent.Add(_BlockBody);              
-                 Vector3 smallPo = new Vector3(xxx + sectionWidth / 2, yyy+ sectionHeight/2, 1);
+                 Vector3 smallPo = new Vector3(cellX + sectionWidth / 2, cellY+ sectionHeight/2, 1);
                 // Unjittered cell centres. UpdateSquare and ShowBounsSquare reset positions from
                 // them, so both lists must keep the same indices.
                 squareParentCopy.Add(smallPo);
@@ -1292,9 +1292,9 @@ public class WorldRoot : MonoBehaviour
             {
 
                 GameMain.instance.blockSpirteIndex.Add(GameMain.instance.bossSpirteIndex[a]);
-                int dd = GameMain.instance.blockSpirteIndex[GameMain.instance.blockSpirteIndex.Count - 1];
+                int lastSpriteIndex = GameMain.instance.blockSpirteIndex[GameMain.instance.blockSpirteIndex.Count - 1];
                 GameMain.instance.blockSpirteIndex[GameMain.instance.blockSpirteIndex.Count - 1] = GameMain.instance.blockSpirteIndex[a];
-                GameMain.instance.blockSpirteIndex[a] = dd;
+                GameMain.instance.blockSpirteIndex[a] = lastSpriteIndex;
             }
         }
     }
@@ -1316,9 +1316,9 @@ public class WorldRoot : MonoBehaviour
             if (userdata.BossClearanceLevel / 5 - 1 < GameMain.instance.bossSpirteIndex.Count)
             {
                 GameMain.instance.blockSpirteIndex.Add(GameMain.instance.bossSpirteIndex[(userdata.BossClearanceLevel / 5 - 2)] % GameMain.instance.bossSpirteIndex.Count);
-                int dd = GameMain.instance.blockSpirteIndex[GameMain.instance.blockSpirteIndex.Count - 1];
+                int lastSpriteIndex = GameMain.instance.blockSpirteIndex[GameMain.instance.blockSpirteIndex.Count - 1];
                 GameMain.instance.blockSpirteIndex[GameMain.instance.blockSpirteIndex.Count - 1] = GameMain.instance.blockSpirteIndex[0];
-                GameMain.instance.blockSpirteIndex[0] = dd;
+                GameMain.instance.blockSpirteIndex[0] = lastSpriteIndex;
                 spriteIndexList.Add(spriteRange - 1);
             }
         }
@@ -1329,7 +1329,7 @@ public class WorldRoot : MonoBehaviour
     /// </summary>
     private void MoveBlockSpriteIndex(int index)
     {
-        int ram = spriteIndexList[index];
+        int movedIndex = spriteIndexList[index];
         for (int i = 0; i < spriteIndexList.Count; i++)
         {
             if (i > index)
@@ -1338,7 +1338,7 @@ public class WorldRoot : MonoBehaviour
             }
             if (i == spriteIndexList.Count - 1)
             {
-                spriteIndexList[spriteIndexList.Count - 1] = ram;
+                spriteIndexList[spriteIndexList.Count - 1] = movedIndex;
             }
         }
     }
@@ -1624,8 +1624,8 @@ public class WorldRoot : MonoBehaviour
             float yOffset = Random.Range(offsetHeigthDistance / 2, offsetHeigthDistance);
             float startXPos = 0;
             Vector2 pos = new Vector2(Random.Range(startXPos, uimain._CenterPanelBody.rect.width), Random.Range(uimain._BottomPanelBody.rect.height, uimain._CenterPanelBody.rect.height + uimain._BottomPanelBody.rect.height));
-            Vector2 wl = Camera.main.ScreenToWorldPoint(pos);
-            Vector2 normalVec2 = wl - Vector2.zero;
+            Vector2 worldPoint = Camera.main.ScreenToWorldPoint(pos);
+            Vector2 normalVec2 = worldPoint - Vector2.zero;
             Vector2 offsetxNormsl = normalVec2.normalized * xOffset;
             Vector2 offsetyNormsl = normalVec2.normalized * yOffset;
             _temp.transform.parent.transform.position = new Vector3(_temp.transform.position.x + offsetxNormsl.x, _temp.transform.position.y + offsetyNormsl.y);
