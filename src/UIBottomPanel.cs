@@ -311,7 +311,7 @@ public class UIBottomPanel : MonoBehaviour
                     // that it exists and once to instantiate it.
                     if (Resources.Load<GameObject>(RES_UIBIGBALLEFFECT_PATH + itemIndex) != null)
                     {
-                        GameObject _BigBallEffectItem = Instantiate(Resources.Load<GameObject>(RES_UIBIGBALLEFFECT_PATH + itemIndex), item._ItemImage.transform);
+                        Instantiate(Resources.Load<GameObject>(RES_UIBIGBALLEFFECT_PATH + itemIndex), item._ItemImage.transform);
                     }
                     item._ItemNameText.text = GameMain.instance.GetBallName(itemIndex,true);
                     item._ItemLevelText.text = "Level" + userdata.currentBigBallLevel[itemIndex];

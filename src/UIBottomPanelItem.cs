@@ -369,7 +369,6 @@ public class UIBottomPanelItem : MonoBehaviour
         switch (index)
         {
             case 2:
-                float test = (userdata.DestoryProfitLevel / SwitchData.instance.DestoryProfit_A) * SwitchData.instance.DestoryProfit_B + SwitchData.instance.DestoryProfit_C;
                 return (int)((userdata.DestoryProfitLevel / SwitchData.instance.DestoryProfit_A) * SwitchData.instance.DestoryProfit_B + SwitchData.instance.DestoryProfit_C);
             case 3:
                 return (int)((userdata.OfflineRevenueLevel / SwitchData.instance.OfflineRevenue_A) * SwitchData.instance.OfflineRevenue_B + SwitchData.instance.OfflineRevenue_C);

@@ -905,7 +905,6 @@ public class WorldRoot : MonoBehaviour
     {
         squareParent = new List<BlockBody>();
         Vector2 p1 = uimain.pointDL.transform.position;
-        Vector2 p2 = uimain.pointUL.transform.position;
         Vector2 p4 = uimain.pointUR.transform.position;
         Vector2 p3 = uimain.pointDR.transform.position;
         // Height uses the right edge (UR–DR) and width uses the bottom edge (DL–DR).
