@@ -256,7 +256,7 @@ public class GameMain : MonoBehaviour
 			{
 				typeof(GameMain).Name
 			});
-			Application.targetFrameRate = 60;
+			Application.targetFrameRate = CommonWorkFlow.TimeHelper.GameIndex;
 			this.m_AudioSource = GameController._instance.m_AudioSource;
 			UserData.Init();
 		}
