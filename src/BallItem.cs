@@ -129,12 +129,12 @@ public class BallItem : MonoBehaviour
             // named otherwise are skipped.
             for (int i = 0; i < GlowTransform.childCount; ++i)
             {
-                Transform _tra1 = GlowTransform.Find("ItemLevelUpButton_glow" + i);
-                if (_tra1 != null)
+                Transform glow = GlowTransform.Find("ItemLevelUpButton_glow" + i);
+                if (glow != null)
                 {
-                    Animation _ani1 = _tra1.GetComponent<Animation>();
-                    _ItemGlowList.Add(_ani1);
-                    _ani1.gameObject.SetActive(false);
+                    Animation glowAnimation = glow.GetComponent<Animation>();
+                    _ItemGlowList.Add(glowAnimation);
+                    glowAnimation.gameObject.SetActive(false);
                 }
             }
         }

@@ -254,7 +254,7 @@ public class NewPlayerGuide : MonoBehaviour
         {
             OpenNewPlayerFinger();              //打开新手引导上的手指图标
             ProcessOperation();
-            FingerMoveAnimation9(fingerTransform, _circleGuidanceController.Target[_useData.newPlayerIndexCount].transform, Vector3.zero);
+            FingerMoveAnimation(fingerTransform, _circleGuidanceController.Target[_useData.newPlayerIndexCount].transform, Vector3.zero);
 
         }, _time);
         // Only the first steps, below 3, turn the mask overlay back on.
@@ -272,7 +272,7 @@ public class NewPlayerGuide : MonoBehaviour
     /// The first call snaps the finger into place; later calls tween it over animationTime. Only
     /// the tween to a target clears AnimationPlaying when it finishes.
     /// </summary>
-    public void FingerMoveAnimation9(Transform _myObj, Transform _target, Vector3 extra)
+    public void FingerMoveAnimation(Transform _myObj, Transform _target, Vector3 extra)
     {
         if (extra != Vector3.zero)
         {

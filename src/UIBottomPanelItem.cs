@@ -89,13 +89,13 @@ public class UIBottomPanelItem : MonoBehaviour
         {
             for (int i = 0; i < tParent.childCount; i++)
             {
-                Transform tg = tParent.Find("ItemLevelUpButton_glow" + (i + 1));
-                if (tg != null)
+                Transform glow = tParent.Find("ItemLevelUpButton_glow" + (i + 1));
+                if (glow != null)
                 {
-                    Animation t_animation = tg.GetComponent<Animation>();
-                    _ItemGlowList.Add(t_animation);
+                    Animation glowAnimation = glow.GetComponent<Animation>();
+                    _ItemGlowList.Add(glowAnimation);
                     // Glows start hidden and are only shown by ShowGlow.
-                    t_animation.gameObject.SetActive(false);
+                    glowAnimation.gameObject.SetActive(false);
                 }
             }
         }

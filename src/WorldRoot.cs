@@ -268,10 +268,10 @@ public class WorldRoot : MonoBehaviour
                 bezier.gameObject.SetActive(false);
                 m_DiamondsEffectList.Add(bezier);
             }
-            var bezier2 = Instantiate(m_GoldEffectPrefab, m_GoldEffectObj);
-            bezier2.coinSprite.color = Color.clear;
+            var coinBezier = Instantiate(m_GoldEffectPrefab, m_GoldEffectObj);
+            coinBezier.coinSprite.color = Color.clear;
             
-            m_GoldEffectList.Add(bezier2);
+            m_GoldEffectList.Add(coinBezier);
         }
         _BulletManager.InitGame();
         StartingGame();
