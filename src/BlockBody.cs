@@ -574,10 +574,10 @@ public class BlockBody: BlockParent
     /// <summary>
     /// 计算缩放比
     /// </summary>
-    /// <param name="scale1"></param>
+    /// <param name="scale"></param>
     /// <param name="increase"></param>
     /// <returns></returns>
-    private float CalculateScaleMutilple(float scale1, float increase)
+    private float CalculateScaleMutilple(float scale, float increase)
     {
         float resScale = 0;
         // Each index step means a factor of 1000, so HP at a lower index is divided by the start
@@ -586,19 +586,19 @@ public class BlockBody: BlockParent
         // the start, leaves 0.
         if (_CurrentHPIndex == _StartHPIndex)
         {
-            resScale = (_CurrentHP / (_StartHP)) * scale1 + increase;
+            resScale = (_CurrentHP / (_StartHP)) * scale + increase;
         }
         else if (_StartHPIndex - _CurrentHPIndex == 1)
         {
-            resScale = (_CurrentHP / (_StartHP * 1000f)) * scale1 + increase;
+            resScale = (_CurrentHP / (_StartHP * 1000f)) * scale + increase;
         }
         else if (_StartHPIndex - _CurrentHPIndex == 2)
         {
-            resScale = (_CurrentHP / (_StartHP * 1000000f)) * scale1 + increase;
+            resScale = (_CurrentHP / (_StartHP * 1000000f)) * scale + increase;
         }
         else if (_StartHPIndex - _CurrentHPIndex == 3)
         {
-            resScale = (_CurrentHP / (_StartHP * 1000000000f)) * scale1 + increase;
+            resScale = (_CurrentHP / (_StartHP * 1000000000f)) * scale + increase;
         }
         // The scale never drops below 0.3 of the original size.
         if (resScale <= 0.3f) resScale = 0.3f;

@@ -190,14 +190,15 @@ public class UICollectMaskPanel : BaseView
 
 
     /// <summary>
-    /// a, b and c are passed straight to LerpUpGameGold and the gem effect; only c is displayed.
+    /// The three are passed straight to LerpUpGameGold and the gem effect; only addGameGold is
+    /// displayed.
     /// </summary>
-    public void SaveGameGoldLerpData(int a, int b, int c)
+    public void SaveGameGoldLerpData(int saveGameGold, int lerpGameGold, int addGameGold)
     {
-        m_SaveGameGold = a;
-        m_LerpGameGold = b;
-        m_AddGameGold = c;
-        m_D_DiamondsText.text = c.ToString("0");
+        m_SaveGameGold = saveGameGold;
+        m_LerpGameGold = lerpGameGold;
+        m_AddGameGold = addGameGold;
+        m_D_DiamondsText.text = addGameGold.ToString("0");
     }
 
     #region 面板打开、关闭、倒计时
